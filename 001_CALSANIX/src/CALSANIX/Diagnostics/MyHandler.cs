@@ -1,0 +1,35 @@
+using System.Web;
+using System.IO;
+
+namespace CALSANIX.Diagnostics
+{
+    public class MyHandler : IHttpHandler
+    {
+        /// <summary>
+        /// Reads the raw request, headers included, into a temporary file and back into memory,
+        /// then deletes the file; the bytes are not written to the response.
+        /// </summary>
+        public void ProcessRequest(HttpContext Context)
+        {
+            string tempName = Path.GetTempFileName();
+            Context.Request.SaveAs( tempName, true);
+            byte[] reqbytes = File.ReadAllBytes(tempName);
+            File.Delete(tempName);
+            
+            Context.Response.Write("<H3> HEADERS </H3>");
+            Context.Response.Write("<HR align=left width= 260></BR>");
+            // Reports whether the client is still connected when this line runs.
+            string isClientConnected = (Context.Response.IsClientConnected).ToString();
+            Context.Response.Write("</BR>Client connection status : " + isClientConnected);
+            Context.Response.Write("</BR>Client connection status : " + isClientConnected);
+        }
+
+        /// <summary>
+        /// Holds no fields, so one instance can serve many requests.
+        /// </summary>
+        public bool IsReusable
+        {
+            get { return true; }
+        }
+    }
+}

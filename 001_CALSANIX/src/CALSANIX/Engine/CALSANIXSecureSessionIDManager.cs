@@ -1,0 +1,73 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+using System.Web;
+using System.Web.SessionState;
+
+namespace CALSANIX.Engine
+{
+    /// <summary>
+    /// Appends to each session ID an HMAC of the ID, the client IP and the instance GUID, so a
+    /// cookie only works from the address it was made for.
+    /// </summary>
+    public class CALSANIXSecureSessionIDManager : SessionIDManager
+    {
+        private static readonly string instanceguid = CALSANIXApp.InstanceGuid;
+
+        public string GetClientsFingersprint()
+        {
+            var fingerprint = HttpContext.Current.Request.UserHostAddress + CALSANIXApp.InstanceGuid;
+            return fingerprint;
+        }
+
+        public string ComputeSecurityCode(string id)
+        {
+            // A null instance GUID gives an empty key.
+            var key = Encoding.UTF8.GetBytes(CALSANIXApp.InstanceGuid ?? string.Empty);
+            using (var hmac = new HMACSHA256(key))
+            {
+                var hash = hmac.ComputeHash(Encoding.UTF8.GetBytes(id + GetClientsFingersprint()));
+                // Keeps the first 16 bytes of the hash as 32 hex characters.
+                var code = BitConverter.ToString(hash, 0, 16).Replace("-", string.Empty);
+                return code;
+            }
+        }
+
+        public override string CreateSessionID(HttpContext context)
+        {
+            var sessionId = base.CreateSessionID(context);
+            var securityCode = ComputeSecurityCode(sessionId);
+            var fullId = sessionId + "_" + securityCode;
+            return fullId;
+        }
+
+        /// <summary>
+        /// Expects "id_code". A missing part throws inside the try and yields false; a change of
+        /// client IP invalidates the session.
+        /// </summary>
+        public override bool Validate(string id)
+        {
+            bool validId = false;
+            bool validCode = true;
+
+            try
+            {
+                // Relies on base IDs never holding '_'; any third part is ignored.
+                var sessionId = id.Split('_')[0];
+                var securityCode = id.Split('_')[1];
+                var expectedCode = ComputeSecurityCode(sessionId);
+
+                validId = base.Validate(sessionId);
+                validCode = expectedCode == securityCode;
+
+                if (validCode && validId)
+                    return true;
+            }
+            catch
+            {
+            }
+
+            return false;
+        }
+    }
+}
