@@ -1,7 +1,7 @@
 namespace CALSANIX.Defs
 {
     using CALSANIX;
-    using CALSANIX.Debug;
+    using CALSANIX.CALSANIXDebug;
     using CALSANIX.Engine;
     using System;
     using System.Collections.Generic;
