@@ -50,6 +50,11 @@ namespace CALSANIX.Engine
             bool validId = false;
             bool validCode = true;
 
+            // Mono's SessionIDManager asks about a request that sent no id at all: that one starts
+            // a new session.
+            if (id == null)
+                return true;
+
             try
             {
                 // Relies on base IDs never holding '_'; any third part is ignored.

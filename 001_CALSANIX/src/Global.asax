@@ -1,0 +1,1 @@
+<%@ Application Inherits="CALSANIX.Global" Language="C#" %>

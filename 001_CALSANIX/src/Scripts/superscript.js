@@ -1,0 +1,53 @@
+// Client script of the generator page: edited controls are queued and sent in hfPostBackData.
+var widthIloscSzczegowowyBudzet = 40;
+var toSend = {};
+
+function $(id) { return document.getElementById(id); }
+
+function controlValue(c) {
+    if (c.type == 'checkbox') return c.checked ? 'T' : 'N';
+    if (c.type == 'radio') return c.checked ? c.value : null;
+    return c.value;
+}
+
+function RegisterToSend(c) {
+    var v = controlValue(c);
+    if (v != null) toSend[c.name || c.id] = v;
+}
+
+function doPost() {
+    var parts = [];
+    for (var k in toSend) parts.push(encodeURIComponent(k) + '=' + encodeURIComponent(toSend[k]));
+    $('hfPostBackData').value = parts.join('&');
+    __doPostBack('txtAdd', '');
+}
+
+// Calls an engine method marked ClientVisibleMethod; the document is its first argument.
+function InvokeMethod(name) {
+    var args = '';
+    for (var i = 1; i < arguments.length; i++) args += arguments[i] + '#';
+    toSend['@@' + name] = args;
+}
+
+function setFocus(id) { var c = $(id); if (c) c.focus(); }
+
+function selectOnChange(sel, statusId) {
+    var s = $(statusId);
+    if (s && sel.selectedIndex >= 0) s.innerHTML = sel.options[sel.selectedIndex].title;
+}
+
+function decimalTest(c) { c.value = c.value.replace(/[^0-9,. -]/g, ''); }
+
+function changeSizeW(c, minWidth) { c.style.width = Math.max(minWidth, c.value.length * 7) + 'px'; }
+
+function OnEnter(e) {
+    if ((e.keyCode || e.which) == 13) { doPost(); return false; }
+    return true;
+}
+
+function checkBoxOnChange(c) { var h = $(c.id.replace(/Check$/, '')); if (h) h.value = c.checked ? 'T' : 'N'; RegisterToSend(h || c); }
+
+function JavaScriptCallBackHelp(result, context) {
+    var h = $('contextHelp');
+    if (h) h.innerHTML = result.indexOf('pomoc#') == 0 ? result.substring(6) : '';
+}
