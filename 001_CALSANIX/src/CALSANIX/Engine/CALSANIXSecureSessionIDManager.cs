@@ -33,6 +33,16 @@ namespace CALSANIX.Engine
             }
         }
 
+        /// <summary>
+        /// An id that does not validate is dropped, so the request starts a new session: Mono's
+        /// SessionIDManager would otherwise fail the request, where ASP.NET starts a new one.
+        /// </summary>
+        public override string Decode(string id)
+        {
+            var decoded = base.Decode(id);
+            return Validate(decoded) ? decoded : null;
+        }
+
         public override string CreateSessionID(HttpContext context)
         {
             var sessionId = base.CreateSessionID(context);
@@ -50,8 +60,7 @@ namespace CALSANIX.Engine
             bool validId = false;
             bool validCode = true;
 
-            // Mono's SessionIDManager asks about a request that sent no id at all: that one starts
-            // a new session.
+            // No id at all (Mono asks about that too) means a new session.
             if (id == null)
                 return true;
 

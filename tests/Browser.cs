@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
+using NUnit.Framework;
+
+/// <summary>Starts the application on the local server once for all tests.</summary>
+[SetUpFixture]
+public class Web
+{
+    public static Cassini.Server Server;
+
+    [OneTimeSetUp]
+    public void Start()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string root = Path.GetFullPath(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../001_CALSANIX/src"));
+        Server = new Cassini.Server(port, "/", root);
+        Server.Start();
+    }
+
+    [OneTimeTearDown]
+    public void Stop()
+    {
+        Server.Stop();
+    }
+}
+
+/// <summary>Sends what a browser sends: the session cookie, the form's hidden fields and the queued changes.</summary>
+public class Browser
+{
+    public readonly CookieContainer Cookies = new CookieContainer();
+    public string Page;
+
+    public string Get(string path)
+    {
+        return Page = Send(path, null, null);
+    }
+
+    /// <summary>Posts the current page as its client script does: changes in hfPostBackData, the event target txtAdd.</summary>
+    public string Post(string activeDiv, params string[] changes)
+    {
+        return PostFrom(Page, activeDiv, "", changes);
+    }
+
+    public string PostFrom(string page, string activeDiv, string command, params string[] changes)
+    {
+        var form = new Dictionary<string, string>
+        {
+            { "__EVENTTARGET", "txtAdd" }, { "__EVENTARGUMENT", "" },
+            { "__VIEWSTATE", Hidden(page, "__VIEWSTATE") }, { "hfSequenceID", Hidden(page, "hfSequenceID") },
+            { "hfActiveDiv", activeDiv }, { "txtAdd", "" }, { "txtAddMod", command }, { "txtAddCol", "" }, { "txtNumRows", "" },
+            { "hfPostBackData", string.Join("&", changes.Select(c => Encode(c.Substring(0, c.IndexOf('='))) + "=" + Encode(c.Substring(c.IndexOf('=') + 1)))) }
+        };
+        return Page = Send("generator.aspx", "application/x-www-form-urlencoded",
+            Encoding.UTF8.GetBytes(string.Join("&", form.Select(f => Encode(f.Key) + "=" + Encode(f.Value)))));
+    }
+
+    public static string Encode(string s)
+    {
+        return HttpUtility.UrlEncode(s);
+    }
+
+    public static string Hidden(string page, string name)
+    {
+        return HttpUtility.HtmlDecode(Regex.Match(page, "id=\"" + name + "\"[^>]*value=\"([^\"]*)\"").Groups[1].Value);
+    }
+
+    /// <summary>The id of the control that a label names.</summary>
+    public static string IdOf(string page, string label)
+    {
+        return Regex.Match(page, "<label for=\"([^\"]*)\">" + Regex.Escape(label) + " ").Groups[1].Value;
+    }
+
+    public string Send(string path, string contentType, byte[] body)
+    {
+        var request = (HttpWebRequest)WebRequest.Create(Web.Server.RootUrl + path);
+        request.CookieContainer = Cookies;
+        if (body != null)
+        {
+            request.Method = "POST";
+            request.ContentType = contentType;
+            using (var s = request.GetRequestStream())
+                s.Write(body, 0, body.Length);
+        }
+        try
+        {
+            using (var response = (HttpWebResponse)request.GetResponse())
+                return Read(response);
+        }
+        catch (WebException e) when (e.Response != null)
+        {
+            return Read((HttpWebResponse)e.Response);
+        }
+    }
+
+    public byte[] LastBody;
+
+    string Read(HttpWebResponse response)
+    {
+        using (var ms = new MemoryStream())
+        {
+            response.GetResponseStream().CopyTo(ms);
+            LastBody = ms.ToArray();
+            return Encoding.UTF8.GetString(LastBody);
+        }
+    }
+}
