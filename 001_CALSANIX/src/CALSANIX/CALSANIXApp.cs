@@ -19,8 +19,8 @@ namespace CALSANIX
 
         public static readonly string InstanceGuid = CALSANIXGuid.CreateGuid();
 
-        /// <summary>Set by the desktop host, which serves the application on this machine.</summary>
-        public static bool isOffline;
+        /// <summary>True under the desktop host, which serves the application on this machine.</summary>
+        public static bool isOffline = Environment.GetEnvironmentVariable("CALSANIX_OFFLINE") == "1";
 
         public static class UseSchemas
         {

@@ -15,9 +15,14 @@ function RegisterToSend(c) {
     if (v != null) toSend[c.name || c.id] = v;
 }
 
+// Sends the queued values in hfPostBackData alone: their controls are disabled, so not posted twice.
 function doPost() {
     var parts = [];
-    for (var k in toSend) parts.push(encodeURIComponent(k) + '=' + encodeURIComponent(toSend[k]));
+    for (var k in toSend) {
+        parts.push(encodeURIComponent(k) + '=' + encodeURIComponent(toSend[k]));
+        var named = document.getElementsByName(k);
+        for (var i = 0; i < named.length; i++) named[i].disabled = true;
+    }
     $('hfPostBackData').value = parts.join('&');
     __doPostBack('txtAdd', '');
 }

@@ -1,0 +1,30 @@
+using System.IO;
+using System.Net;
+using CALSANIX.CassiniHost;
+using NUnit.Framework;
+
+public class HostTests
+{
+    [Test]
+    public void TheHostServesTheFormAsAnOfflinePublication()
+    {
+        var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string root = Path.Combine(TestContext.CurrentContext.TestDirectory, "../../001_CALSANIX/src");
+        Cassini.Server server = Program.StartServer(port, root);
+        try
+        {
+            Assert.AreEqual(AppStateeEnum.Inited, Program.State);
+            Assert.AreEqual("http://127.0.0.1:" + port + "/", server.RootUrl);
+            string page = new WebClient().DownloadString(server.RootUrl);
+            StringAssert.Contains("<div id=\"divTableTitle\" class=\"section\">", page);
+            StringAssert.Contains("wersja publikacji: &nbsp;3.2", page);
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+}
