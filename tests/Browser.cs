@@ -15,15 +15,24 @@ public class Web
 {
     public static Cassini.Server Server;
 
-    [OneTimeSetUp]
-    public void Start()
+    public static string WebRoot
+    {
+        get { return Path.GetFullPath(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../001_CALSANIX/src")); }
+    }
+
+    public static int FreePort()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        string root = Path.GetFullPath(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../001_CALSANIX/src"));
-        Server = new Cassini.Server(port, "/", root);
+        return port;
+    }
+
+    [OneTimeSetUp]
+    public void Start()
+    {
+        Server = new Cassini.Server(FreePort(), "/", WebRoot);
         Server.Start();
     }
 
@@ -38,6 +47,7 @@ public class Web
 public class Browser
 {
     public readonly CookieContainer Cookies = new CookieContainer();
+    public string Root = Web.Server.RootUrl;
     public string Page;
 
     public string Get(string path)
@@ -48,18 +58,32 @@ public class Browser
     /// <summary>Posts the current page as its client script does: changes in hfPostBackData, the event target txtAdd.</summary>
     public string Post(string activeDiv, params string[] changes)
     {
-        return PostFrom(Page, activeDiv, "", changes);
+        return Submit(Page, "txtAdd", activeDiv, "", null, changes);
     }
 
-    public string PostFrom(string page, string activeDiv, string command, params string[] changes)
+    /// <summary>A toolbar command: txtAddMod (with txtAdd, txtAddCol, txtNumRows) and the event target txtAdd.</summary>
+    public string Command(string activeDiv, string command, string path = "", string col = "", string rows = "", params string[] changes)
+    {
+        return Submit(Page, "txtAdd", activeDiv, command, new[] { "txtAdd=" + path, "txtAddCol=" + col, "txtNumRows=" + rows }, changes);
+    }
+
+    /// <summary>Clicks one of the page's buttons.</summary>
+    public string Click(string button, params string[] changes)
+    {
+        return Submit(Page, "", Hidden(Page, "hfActiveDiv"), "", new[] { button + "=x" }, changes);
+    }
+
+    public string Submit(string page, string eventTarget, string activeDiv, string command, string[] fields, params string[] changes)
     {
         var form = new Dictionary<string, string>
         {
-            { "__EVENTTARGET", "txtAdd" }, { "__EVENTARGUMENT", "" },
+            { "__EVENTTARGET", eventTarget }, { "__EVENTARGUMENT", "" },
             { "__VIEWSTATE", Hidden(page, "__VIEWSTATE") }, { "hfSequenceID", Hidden(page, "hfSequenceID") },
             { "hfActiveDiv", activeDiv }, { "txtAdd", "" }, { "txtAddMod", command }, { "txtAddCol", "" }, { "txtNumRows", "" },
             { "hfPostBackData", string.Join("&", changes.Select(c => Encode(c.Substring(0, c.IndexOf('='))) + "=" + Encode(c.Substring(c.IndexOf('=') + 1)))) }
         };
+        foreach (string field in fields ?? new string[0])
+            form[field.Substring(0, field.IndexOf('='))] = field.Substring(field.IndexOf('=') + 1);
         return Page = Send("generator.aspx", "application/x-www-form-urlencoded",
             Encoding.UTF8.GetBytes(string.Join("&", form.Select(f => Encode(f.Key) + "=" + Encode(f.Value)))));
     }
@@ -74,6 +98,13 @@ public class Browser
         return HttpUtility.HtmlDecode(Regex.Match(page, "id=\"" + name + "\"[^>]*value=\"([^\"]*)\"").Groups[1].Value);
     }
 
+    /// <summary>What the info panel shows, "" when it is hidden.</summary>
+    public static string Info(string page)
+    {
+        int start = page.IndexOf("<div id=\"PanelInfo\">");
+        return start < 0 ? "" : page.Substring(start, page.IndexOf("</div>", start) - start);
+    }
+
     /// <summary>The id of the control that a label names.</summary>
     public static string IdOf(string page, string label)
     {
@@ -82,7 +113,7 @@ public class Browser
 
     public string Send(string path, string contentType, byte[] body)
     {
-        var request = (HttpWebRequest)WebRequest.Create(Web.Server.RootUrl + path);
+        var request = (HttpWebRequest)WebRequest.Create(Root + path);
         request.CookieContainer = Cookies;
         if (body != null)
         {

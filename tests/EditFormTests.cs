@@ -23,7 +23,7 @@ public class EditFormTests
         StringAssert.Contains(">Mój projekt</textarea>", b.Page);
 
         // the first page's sequence id is stale now: its post changes nothing
-        b.PostFrom(firstPage, "divTableBeneficjent", "", title + "=Inny");
+        b.Submit(firstPage, "txtAdd", "divTableBeneficjent", "", null, title + "=Inny");
         StringAssert.Contains("<div id=\"divTableTitle\" class=\"section\">", b.Page);
         StringAssert.Contains(">Mój projekt</textarea>", b.Page);
     }

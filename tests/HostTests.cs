@@ -8,12 +8,8 @@ public class HostTests
     [Test]
     public void TheHostServesTheFormAsAnOfflinePublication()
     {
-        var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        string root = Path.Combine(TestContext.CurrentContext.TestDirectory, "../../001_CALSANIX/src");
-        Cassini.Server server = Program.StartServer(port, root);
+        int port = Web.FreePort();
+        Cassini.Server server = Program.StartServer(port, Web.WebRoot);
         try
         {
             Assert.AreEqual(AppStateeEnum.Inited, Program.State);

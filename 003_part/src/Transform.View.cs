@@ -209,9 +209,6 @@ public static partial class Transform {
                     output.WriteStartAttributeUnchecked("name");
                     output.WriteStringUnchecked(id);
                     output.WriteEndAttributeUnchecked();
-                    output.WriteStartAttributeUnchecked("maxlength");
-                    output.WriteStringUnchecked(System.Xml.XmlConvert.ToString(maxLength(p)));
-                    output.WriteEndAttributeUnchecked();
                     if (string.Equals(type, "tekst")) {
                         output.WriteStartAttributeUnchecked("rows");
                         output.WriteStringUnchecked("4");
@@ -221,6 +218,9 @@ public static partial class Transform {
                         output.WriteEndElementUnchecked("textarea");
                     }
                     else {
+                        output.WriteStartAttributeUnchecked("maxlength");
+                        output.WriteStringUnchecked(System.Xml.XmlConvert.ToString(maxLength(p)));
+                        output.WriteEndAttributeUnchecked();
                         output.WriteStartAttributeUnchecked("type");
                         output.WriteStringUnchecked("text");
                         output.WriteEndAttributeUnchecked();

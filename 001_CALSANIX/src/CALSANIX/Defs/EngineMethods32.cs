@@ -7,6 +7,17 @@ namespace CALSANIX.Defs
     /// <summary>The engine-specific methods of version 3.2.</summary>
     public partial class EngineMethods32
     {
+        /// <summary>How many characters part III (OpisProjektu) may hold in all.</summary>
+        public const int IloscZnakowCzesc3 = 3000;
+
+        public override bool IloscZnakowCzesc3Check()
+        {
+            int count = 0;
+            foreach (XmlElement value in CALSANIXSession.CurrentXmlDoc.Wniosek.SelectNodes("OpisProjektu//*[@val]"))
+                count += value.GetAttribute("val").Length;
+            return count <= IloscZnakowCzesc3;
+        }
+
         /// <summary>Removes from the budget every task whose guid the detailed budget no longer has.</summary>
         public override int SynchroWithDetailedBudget(XmlDocClass doc)
         {

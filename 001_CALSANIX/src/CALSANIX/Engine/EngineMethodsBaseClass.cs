@@ -21,9 +21,18 @@ namespace CALSANIX.Engine
 
         const string FixingAttribute = "fix";
 
+        /// <summary>
+        /// Asks about partners while the application declares a partnership, names no partner
+        /// and the question (CzyPartnerzy/@v) has not been answered.
+        /// </summary>
         public virtual BeforeValidationReturnCodes BeforeValidation()
         {
-            throw new NotImplementedException("issue 6: check the application");
+            XmlDocClass doc = CALSANIXSession.CurrentXmlDoc;
+            var partners = (XmlElement)doc.Wniosek.SelectSingleNode("Beneficjent/CzyPartnerzy");
+            bool partnerDataEmpty = doc.Wniosek.SelectSingleNode("Beneficjent/NazwaPartnera[normalize-space(@val)!='']") == null;
+            if (partners.GetAttribute("val") == "T" && partners.GetAttribute("v") == "" && partnerDataEmpty)
+                return BeforeValidationReturnCodes.ShowPartnerzyPytanie;
+            return BeforeValidationReturnCodes.Success;
         }
 
         public virtual XsltArgumentList GetDefaultArgumentList()
@@ -153,10 +162,7 @@ namespace CALSANIX.Engine
             throw new NotImplementedException("issue 5: schedule, budgets and task rows");
         }
 
-        public virtual bool IloscZnakowCzesc3Check()
-        {
-            throw new NotImplementedException("issue 6: check the application");
-        }
+        public abstract bool IloscZnakowCzesc3Check();
 
         [ClientVisibleMethod]
         public virtual void ClearQuestion(XmlDocClass doc)
