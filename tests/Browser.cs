@@ -20,6 +20,23 @@ public class Web
         get { return Path.GetFullPath(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../001_CALSANIX/src")); }
     }
 
+    /// <summary>
+    /// A copy of the web root for a second server: two applications on one folder would share
+    /// ASP.NET's compilation folder, and the one stopped first would take it away.
+    /// </summary>
+    public static string CopyOfWebRoot(string configFrom = "</appSettings>", string configTo = "</appSettings>")
+    {
+        string source = WebRoot;
+        string root = Path.Combine(Path.GetTempPath(), "calsanix-" + Guid.NewGuid().ToString("N"));
+        foreach (string dir in Directory.GetDirectories(source, "*", SearchOption.AllDirectories))
+            Directory.CreateDirectory(dir.Replace(source, root));
+        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            File.Copy(file, file.Replace(source, root));
+        string config = Path.Combine(root, "web.config");
+        File.WriteAllText(config, File.ReadAllText(config).Replace(configFrom, configTo));
+        return root;
+    }
+
     public static int FreePort()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -96,6 +113,31 @@ public class Browser
     public static string Hidden(string page, string name)
     {
         return HttpUtility.HtmlDecode(Regex.Match(page, "id=\"" + name + "\"[^>]*value=\"([^\"]*)\"").Groups[1].Value);
+    }
+
+    public byte[] Download(string path)
+    {
+        Send(path, null, null);
+        return LastBody;
+    }
+
+    /// <summary>The application as Zapisz XML saves it.</summary>
+    public System.Xml.XmlDocument SavedXml()
+    {
+        Click("btnZapiszXml");
+        using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new MemoryStream(Download(DownloadLink(Page)))))
+        {
+            zip.GetNextEntry();
+            var doc = new System.Xml.XmlDocument();
+            doc.Load(zip);
+            return doc;
+        }
+    }
+
+    /// <summary>The address of the download link that the info panel offers.</summary>
+    public static string DownloadLink(string page)
+    {
+        return Regex.Match(page, "Kliknij by pobrać plik: <a href='([^']*)'").Groups[1].Value;
     }
 
     /// <summary>What the info panel shows, "" when it is hidden.</summary>

@@ -9,7 +9,7 @@ public class HostTests
     public void TheHostServesTheFormAsAnOfflinePublication()
     {
         int port = Web.FreePort();
-        Cassini.Server server = Program.StartServer(port, Web.WebRoot);
+        Cassini.Server server = Program.StartServer(port, Web.CopyOfWebRoot());
         try
         {
             Assert.AreEqual(AppStateeEnum.Inited, Program.State);

@@ -11,7 +11,7 @@ public class ValidationTests
         "#Wniosek/DaneProjektu/OkresRealizacjiProjektu/DataDo=30.06.2023"
     };
 
-    static Browser FilledApplication(params string[] changes)
+    public static Browser FilledApplication(params string[] changes)
     {
         var b = new Browser();
         b.Get("");
@@ -112,15 +112,7 @@ public class ValidationTests
     [Test]
     public void WithSchemasOnAValueTheSchemaForbidsIsReported()
     {
-        string source = Web.WebRoot;
-        string root = Path.Combine(Path.GetTempPath(), "calsanix-schema-" + System.Guid.NewGuid().ToString("N"));
-        foreach (string dir in Directory.GetDirectories(source, "*", SearchOption.AllDirectories))
-            Directory.CreateDirectory(dir.Replace(source, root));
-        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            File.Copy(file, file.Replace(source, root));
-        string config = Path.Combine(root, "web.config");
-        File.WriteAllText(config, File.ReadAllText(config).Replace("key=\"UseSchemas\" value=\"false\"", "key=\"UseSchemas\" value=\"true\""));
-
+        string root = Web.CopyOfWebRoot("key=\"UseSchemas\" value=\"false\"", "key=\"UseSchemas\" value=\"true\"");
         var server = new Cassini.Server(Web.FreePort(), "/", root);
         server.Start();
         try

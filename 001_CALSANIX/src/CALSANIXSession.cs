@@ -34,9 +34,16 @@ public static class CALSANIXSession
         set { Session["CurrentEngine"] = value; }
     }
 
+    /// <summary>The application this request works on: the page's, else the session's.</summary>
     public static XmlDocClass CurrentXmlDoc
     {
-        get { return (XmlDocClass)HttpContext.Current.Items["CurrentXmlDoc"]; }
+        get
+        {
+            var doc = (XmlDocClass)HttpContext.Current.Items["CurrentXmlDoc"];
+            if (doc == null)
+                HttpContext.Current.Items["CurrentXmlDoc"] = doc = XmlDocClass.LoadFromSession(false);
+            return doc;
+        }
         set { HttpContext.Current.Items["CurrentXmlDoc"] = value; }
     }
 
@@ -144,8 +151,9 @@ public static class CALSANIXSession
         }
     }
 
+    /// <summary>Records the file just rendered for download as the last one sent.</summary>
     public static void SaveRenderedFile(string name, byte[] content)
     {
-        throw new NotImplementedException("issue 7: save, sign, export, print");
+        lastsentfilename = name;
     }
 }

@@ -35,8 +35,13 @@ public class UsersFileRepository
         Files.Add(file);
     }
 
+    /// <summary>The files as links to DownloadManager.aspx, which sends them.</summary>
     public string PrintFiles()
     {
-        throw new NotImplementedException("issue 7: save, sign, export, print");
+        var html = new System.Text.StringBuilder("Pliki do pobrania:<ul>");
+        foreach (var file in Files)
+            html.AppendFormat("<li><a href='DownloadManager.aspx' target='_blank'>{0}</a> ({1} B)</li>",
+                System.Web.HttpUtility.HtmlEncode(file.FileName), file.FileSize);
+        return html.Append("</ul>").ToString();
     }
 }

@@ -111,7 +111,8 @@ namespace Cassini
         }
 
         public override string GetHttpVerbName() { return context.Request.HttpMethod; }
-        public override string GetHttpVersion() { return "HTTP/" + context.Request.ProtocolVersion; }
+        // HTTP/1.0 keeps ASP.NET from chunking a body that this server sends whole.
+        public override string GetHttpVersion() { return "HTTP/1.0"; }
         public override string GetRawUrl() { return context.Request.RawUrl; }
         public override string GetRemoteAddress() { return context.Request.RemoteEndPoint.Address.ToString(); }
         public override int GetRemotePort() { return context.Request.RemoteEndPoint.Port; }

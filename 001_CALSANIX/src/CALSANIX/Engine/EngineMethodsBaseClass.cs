@@ -67,9 +67,26 @@ namespace CALSANIX.Engine
                 return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(text.ToString()))).Replace("-", "");
         }
 
+        /// <summary>The session's application as CSV: one line a value, with its path and label.</summary>
         public virtual string RenderCSV()
         {
-            throw new NotImplementedException("issue 7: save, sign, export, print");
+            XmlDocClass doc = CALSANIXSession.CurrentXmlDoc;
+            var csv = new StringBuilder("Element;Pole;Wartość\r\n");
+            foreach (XmlElement e in doc.Wniosek.SelectNodes(".//*[@val and not(@break='1')]"))
+            {
+                string path = e.LocalName;
+                for (XmlNode n = e.ParentNode; n != doc.Wniosek; n = n.ParentNode)
+                    path = n.LocalName + "/" + path;
+                csv.Append(CsvField(path)).Append(';')
+                   .Append(CsvField(e.HasAttribute("desc") ? e.GetAttribute("desc") : e.LocalName)).Append(';')
+                   .Append(CsvField(e.GetAttribute("val"))).Append("\r\n");
+            }
+            return csv.ToString();
+        }
+
+        private static string CsvField(string value)
+        {
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
 
         [ClientVisibleMethod]
@@ -100,56 +117,26 @@ namespace CALSANIX.Engine
             throw new NotImplementedException("issue 8: upgrade an older application");
         }
 
-        public virtual void Row(XmlDocClass doc, string path, string count)
-        {
-            throw new NotImplementedException("issue 5: schedule, budgets and task rows");
-        }
+        public abstract void Row(XmlDocClass doc, string path, string count);
 
-        public virtual void UsunZadanie(XmlDocClass doc, string guid)
-        {
-            throw new NotImplementedException("issue 5: schedule, budgets and task rows");
-        }
+        public abstract void UsunZadanie(XmlDocClass doc, string guid);
 
-        public virtual void AddPhaseToTask(XmlDocClass doc, string guid, string phase)
-        {
-            throw new NotImplementedException("issue 5: schedule, budgets and task rows");
-        }
+        public abstract void AddPhaseToTask(XmlDocClass doc, string guid, string phase);
 
-        public virtual void DodajZadanie(string path, int count, XmlDocClass doc)
-        {
-            throw new NotImplementedException("issue 5: schedule, budgets and task rows");
-        }
+        public abstract void DodajZadanie(string path, int count, XmlDocClass doc);
 
-        public virtual void DodajZadania(XmlDocClass doc)
-        {
-            throw new NotImplementedException("issue 5: schedule, budgets and task rows");
-        }
+        public abstract void DodajZadania(XmlDocClass doc);
 
-        public virtual void GenerowanieBudzetowIHarmonogramu(XmlDocClass doc)
-        {
-            throw new NotImplementedException("issue 5: schedule, budgets and task rows");
-        }
+        public abstract void GenerowanieBudzetowIHarmonogramu(XmlDocClass doc);
 
-        public virtual void uzupelnijNaglowikiLat_Budzet(XmlDocClass doc)
-        {
-            throw new NotImplementedException("issue 5: schedule, budgets and task rows");
-        }
+        public abstract void uzupelnijNaglowikiLat_Budzet(XmlDocClass doc);
 
-        public virtual void przeliczanieSzczegolowyBudzet(XmlDocClass doc)
-        {
-            throw new NotImplementedException("issue 5: schedule, budgets and task rows");
-        }
+        public abstract void przeliczanieSzczegolowyBudzet(XmlDocClass doc);
 
-        public virtual void przeliczeniaBudzetu(XmlDocClass doc)
-        {
-            throw new NotImplementedException("issue 5: schedule, budgets and task rows");
-        }
+        public abstract void przeliczeniaBudzetu(XmlDocClass doc);
 
         /// <summary>Keeps the budget's tasks in step with the detailed budget's; -1 on failure.</summary>
-        public virtual int SynchroWithDetailedBudget(XmlDocClass doc)
-        {
-            throw new NotImplementedException("issue 5: schedule, budgets and task rows");
-        }
+        public abstract int SynchroWithDetailedBudget(XmlDocClass doc);
 
         public virtual void PrzeliczWniosek(XmlDocClass doc)
         {
@@ -157,10 +144,7 @@ namespace CALSANIX.Engine
             przeliczeniaBudzetu(doc);
         }
 
-        public virtual void Calculate_ProjectCharacteristics(XmlDocClass doc)
-        {
-            throw new NotImplementedException("issue 5: schedule, budgets and task rows");
-        }
+        public abstract void Calculate_ProjectCharacteristics(XmlDocClass doc);
 
         public abstract bool IloscZnakowCzesc3Check();
 
