@@ -105,6 +105,31 @@ public class Browser
             Encoding.UTF8.GetBytes(string.Join("&", form.Select(f => Encode(f.Key) + "=" + Encode(f.Value)))));
     }
 
+    /// <summary>Sends a file through the upload panel (Otwórz, then Wyślij), as a multipart form.</summary>
+    public string Upload(string fileName, byte[] content)
+    {
+        Post("uploadPanel");
+        const string boundary = "----calsanix";
+        var body = new MemoryStream();
+        var fields = new Dictionary<string, string>
+        {
+            { "__EVENTTARGET", "" }, { "__EVENTARGUMENT", "" }, { "__VIEWSTATE", Hidden(Page, "__VIEWSTATE") },
+            { "hfSequenceID", Hidden(Page, "hfSequenceID") }, { "hfActiveDiv", "uploadPanel" }, { "btnWyslij", "Wyślij" }
+        };
+        foreach (var f in fields)
+            Write(body, "--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
+        Write(body, "--" + boundary + "\r\nContent-Disposition: form-data; name=\"fuPlikXml\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+        body.Write(content, 0, content.Length);
+        Write(body, "\r\n--" + boundary + "--\r\n");
+        return Page = Send("generator.aspx", "multipart/form-data; boundary=" + boundary, body.ToArray());
+    }
+
+    static void Write(Stream s, string text)
+    {
+        byte[] bytes = Encoding.UTF8.GetBytes(text);
+        s.Write(bytes, 0, bytes.Length);
+    }
+
     public static string Encode(string s)
     {
         return HttpUtility.UrlEncode(s);
@@ -143,7 +168,7 @@ public class Browser
     /// <summary>What the info panel shows, "" when it is hidden.</summary>
     public static string Info(string page)
     {
-        int start = page.IndexOf("<div id=\"PanelInfo\">");
+        int start = page.IndexOf("<div id=\"PanelInfo\"");
         return start < 0 ? "" : page.Substring(start, page.IndexOf("</div>", start) - start);
     }
 

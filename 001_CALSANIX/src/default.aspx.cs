@@ -766,7 +766,7 @@ public class Generator : System.Web.UI.Page
 
             if (hfActiveDiv.Value == "uploadPanel")
             {
-                Form.Enctype = APP_UEL_ENCODED;
+                Form.Enctype = "multipart/form-data";
                 uploadPanel.Visible = true;
                 uploadPanel.Attributes.CssStyle.Add(HtmlTextWriterStyle.Display, "static");
             }

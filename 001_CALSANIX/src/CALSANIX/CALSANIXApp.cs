@@ -53,9 +53,14 @@ namespace CALSANIX
             DefaultGenerator = Generators[DefaultVersion];
         }
 
+        /// <summary>The upgrade view of the fromVersion engine when it upgrades to toVersion, else "".</summary>
         public string GetUpdateFileName(string fromVersion, string toVersion)
         {
-            throw new NotImplementedException("issue 8: upgrade an older application");
+            EngineDefinition from;
+            var file = ResolvePsychicalPath("App_Data/" + fromVersion + "/Upgrade.xslt");
+            if (Generators.TryGetValue(fromVersion, out from) && from.PotrzebnyUpgrade == toVersion && File.Exists(file))
+                return file;
+            return string.Empty;
         }
 
         /// <summary>The opened file's name, else a default.</summary>

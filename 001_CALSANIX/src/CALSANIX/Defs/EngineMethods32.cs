@@ -23,17 +23,6 @@ namespace CALSANIX.Defs
         const string Schedule = "Wniosek/HarmonogramRealizacjiProjektu/Harmonogram/EtapHarmonogramu";
         const string DetailedBudget = "Wniosek/SzczegolowyBudzetProjektu/Kategoria";
         const string Budget = "Wniosek/BudzetProjektu/KategoriaWydatku/Kategoria";
-        static readonly string[] DateFormats = { "yyyy-MM-dd", "dd.MM.yyyy" };
-
-        /// <summary>The project's period, when both dates parse and the end is not before the start.</summary>
-        static bool Period(XmlDocClass doc, out DateTime from, out DateTime to)
-        {
-            var period = doc.Wniosek.SelectSingleNode("DaneProjektu/OkresRealizacjiProjektu");
-            return DateTime.TryParseExact(((XmlElement)period.SelectSingleNode("DataOd")).GetAttribute("val"), DateFormats, null, DateTimeStyles.None, out from)
-                & DateTime.TryParseExact(((XmlElement)period.SelectSingleNode("DataDo")).GetAttribute("val"), DateFormats, null, DateTimeStyles.None, out to)
-                && to >= from;
-        }
-
         static decimal Amount(XmlNode node)
         {
             decimal value;

@@ -7,7 +7,7 @@ using System.Xml.Xsl;
 namespace CALSANIX.Engine
 {
     /// <summary>
-    /// One engine version: its folder under App_Data holds Engine.xml (version, methods class,
+    /// One engine version: its folder under App_Data, named by the version, holds Engine.xml (version, methods class,
     /// compiled edit view, default section, options) and the data files named below; a file that
     /// is not there leaves its member null.
     /// </summary>
@@ -54,7 +54,9 @@ namespace CALSANIX.Engine
             PotrzebnyUpgrade = e.GetAttribute("potrzebnyUpgrade");
             KSIIDSystemuLokalnego = e.GetAttribute("ksiIDSystemuLokalnego");
 
-            EmptyXml = File.ReadAllText(Path.Combine(dir, "Wniosek.xml"));
+            var emptyXml = Path.Combine(dir, "Wniosek.xml");
+            if (File.Exists(emptyXml))
+                EmptyXml = File.ReadAllText(emptyXml);
             Slowniki = LoadXml(Path.Combine(dir, "Slowniki.xml"));
             Walidacje = LoadXml(Path.Combine(dir, "Walidacje.xml"));
             PomocKontekstowa = LoadXml(Path.Combine(dir, "Pomoc.xml"));

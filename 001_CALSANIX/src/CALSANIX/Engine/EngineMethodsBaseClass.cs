@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Security.Cryptography;
+using System.Text.RegularExpressions;
 using System.Text;
 using System.Web;
 using System.Xml;
@@ -20,6 +24,16 @@ namespace CALSANIX.Engine
         }
 
         const string FixingAttribute = "fix";
+        static readonly string[] DateFormats = { "yyyy-MM-dd", "dd.MM.yyyy" };
+
+        /// <summary>The project's period, when both dates parse and the end is not before the start.</summary>
+        protected static bool Period(XmlDocClass doc, out DateTime from, out DateTime to)
+        {
+            var period = doc.Wniosek.SelectSingleNode("DaneProjektu/OkresRealizacjiProjektu");
+            return DateTime.TryParseExact(((XmlElement)period.SelectSingleNode("DataOd")).GetAttribute("val"), DateFormats, null, DateTimeStyles.None, out from)
+                & DateTime.TryParseExact(((XmlElement)period.SelectSingleNode("DataDo")).GetAttribute("val"), DateFormats, null, DateTimeStyles.None, out to)
+                && to >= from;
+        }
 
         /// <summary>
         /// Asks about partners while the application declares a partnership, names no partner
@@ -95,26 +109,86 @@ namespace CALSANIX.Engine
             doc.DocumentElement.RemoveAttribute(FixingAttribute);
         }
 
+        /// <summary>Marks a document just read from a file: what it needs mending is asked about.</summary>
         public virtual void EnableFixing(XmlDocClass doc)
         {
-            throw new NotImplementedException("issue 8: open a saved application");
+            doc.DocumentElement.SetAttribute(FixingAttribute, "1");
+        }
+
+        /// <summary>Amounts written otherwise than 0.00 (with a dot and two decimals).</summary>
+        private static IEnumerable<XmlElement> MalformedAmounts(XmlDocClass doc)
+        {
+            return doc.Wniosek.SelectNodes(".//*[@type='kwota' or @type='kwotaRO']").Cast<XmlElement>()
+                .Where(e => !Regex.IsMatch(e.GetAttribute("val"), @"^-?\d+\.\d\d$"));
         }
 
         public virtual bool isFixNeeded(XmlDocClass doc, ref string msg)
         {
             if (!doc.DocumentElement.HasAttribute(FixingAttribute))
                 return false;
-            throw new NotImplementedException("issue 8: open a saved application");
+            var fixes = MalformedAmounts(doc).Select(e => "- kwota w polu '" + e.GetAttribute("desc") + "': " + e.GetAttribute("val") + "\n").ToList();
+            msg += string.Concat(fixes);
+            return fixes.Count > 0;
         }
 
+        /// <summary>Writes every malformed amount as 0.00, or 0.00 when it is no number at all.</summary>
+        [ClientVisibleMethod]
+        public virtual void Fix(XmlDocClass doc)
+        {
+            foreach (XmlElement amount in MalformedAmounts(doc).ToList())
+            {
+                decimal value;
+                decimal.TryParse(amount.GetAttribute("val").Replace(" ", "").Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out value);
+                amount.SetAttribute("val", value.ToString("0.00", CultureInfo.InvariantCulture));
+            }
+        }
+
+        /// <summary>Readies a document read from a file for editing: its engine, its dictionaries, its period.</summary>
         public virtual void LoadXml(XmlDocClass doc, string oldVersion)
         {
-            throw new NotImplementedException("issue 8: open a saved application");
+            doc.CurrGen = CALSANIXSession.CurrentEngine;
+            doc.DodajSlowniki();
+            DateTime from, to;
+            if (Period(doc, out from, out to))
+            {
+                doc.LastDataOd = from;
+                doc.LastDataDo = to;
+            }
         }
 
+        /// <summary>
+        /// Completes an upgraded document from the engine's template: what it lacks is added in the
+        /// template's place, and its elements get the template's attributes they lack.
+        /// </summary>
         public virtual void Upgrade_UzupelnijKategorie(XmlDocClass doc)
         {
-            throw new NotImplementedException("issue 8: upgrade an older application");
+            var template = new XmlDocument();
+            template.LoadXml(CALSANIXSession.CurrentEngine.EmptyXml);
+            Complete(doc.Wniosek, (XmlElement)template.DocumentElement.SelectSingleNode("Wniosek"));
+        }
+
+        private static void Complete(XmlElement target, XmlElement template)
+        {
+            foreach (XmlAttribute attribute in template.Attributes)
+                if (!target.HasAttribute(attribute.Name))
+                    target.SetAttribute(attribute.Name, attribute.Value);
+            XmlNode previous = null;
+            var seen = new Dictionary<string, int>();
+            foreach (XmlElement child in template.ChildNodes.OfType<XmlElement>())
+            {
+                int index;
+                seen.TryGetValue(child.Name, out index);
+                seen[child.Name] = index + 1;
+                var match = (XmlElement)target.SelectNodes(child.Name)[index];
+                if (match == null)
+                {
+                    match = (XmlElement)target.OwnerDocument.ImportNode(child, true);
+                    target.InsertAfter(match, previous);
+                }
+                else
+                    Complete(match, child);
+                previous = match;
+            }
         }
 
         public abstract void Row(XmlDocClass doc, string path, string count);
@@ -154,10 +228,5 @@ namespace CALSANIX.Engine
             CALSANIXSession.Question = null;
         }
 
-        [ClientVisibleMethod]
-        public virtual void Fix(XmlDocClass doc)
-        {
-            throw new NotImplementedException("issue 8: open a saved application");
-        }
     }
 }
