@@ -175,7 +175,7 @@ public class Browser
     /// <summary>The id of the control that a label names.</summary>
     public static string IdOf(string page, string label)
     {
-        return Regex.Match(page, "<label for=\"([^\"]*)\">" + Regex.Escape(label) + " ").Groups[1].Value;
+        return Regex.Match(page, "<label for=\"([^\"]*)\"[^>]*>" + Regex.Escape(label) + " ").Groups[1].Value;
     }
 
     public string Send(string path, string contentType, byte[] body)

@@ -28,6 +28,10 @@
     <input type="button" value="CSV" onclick="$('btnCsv').click();" />
     <input type="button" value="PDF" onclick="$('btnWygeneruj').click();" />
     <input type="button" value="Podgląd" onclick="$('btnPodglad').click();" />
+    <% if (CALSANIXSession.ShowKSI) { %>
+    <input type="button" value="Eksport KSI" onclick="InvokeMethod('ZapiszKSI'); doPost();" />
+    <a href="Pages/KSIPomoc.aspx" target="_blank">Pomoc KSI</a>
+    <% } %>
     <a href="#" onclick="__doPostBack('logout',''); return false;">Wyloguj</a>
     <asp:LinkButton ID="NDW_LinkButton" runat="server" OnClick="NDW_LinkButton_Click">NDW</asp:LinkButton>
     <asp:LinkButton ID="NDWBack_LinkButton" runat="server" OnClick="NDWBack_LinkButton_Click">Powrót</asp:LinkButton>

@@ -181,6 +181,9 @@ public static partial class Transform {
                 output.WriteStartAttributeUnchecked("for");
                 output.WriteStringUnchecked(id);
                 output.WriteEndAttributeUnchecked();
+                output.WriteStartAttributeUnchecked("onclick");
+                output.WriteStringUnchecked("CallBackHelp('Help" + fieldNav.LocalName + "', '');");
+                output.WriteEndAttributeUnchecked();
                 output.StartElementContentUnchecked();
                 output.WriteStringUnchecked(((label.Length != 0) ? label : fieldNav.LocalName) + " " + a(p, fieldNav, 6));
                 output.WriteEndElementUnchecked("label");

@@ -87,13 +87,16 @@ namespace Cassini
     internal class Request : SimpleWorkerRequest
     {
         private readonly HttpListenerContext context;
+        private readonly string page;
         private readonly byte[] body;
         private readonly MemoryStream response = new MemoryStream();
+        private long contentLength = -1;
 
         public Request(HttpListenerContext context)
             : base(PageOf(context), context.Request.Url.Query.TrimStart('?'), TextWriter.Null)
         {
             this.context = context;
+            page = PageOf(context);
             using (var ms = new MemoryStream())
             {
                 context.Request.InputStream.CopyTo(ms);
@@ -114,6 +117,11 @@ namespace Cassini
         // HTTP/1.0 keeps ASP.NET from chunking a body that this server sends whole.
         public override string GetHttpVersion() { return "HTTP/1.0"; }
         public override string GetRawUrl() { return context.Request.RawUrl; }
+        // the whole path names the file: a page in a folder has no path info
+        public override string GetUriPath() { return HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/') + "/" + page; }
+        public override string GetFilePath() { return GetUriPath(); }
+        public override string GetPathInfo() { return string.Empty; }
+        public override string GetFilePathTranslated() { return Path.Combine(HttpRuntime.AppDomainAppPath, page.Replace('/', Path.DirectorySeparatorChar)); }
         public override string GetRemoteAddress() { return context.Request.RemoteEndPoint.Address.ToString(); }
         public override int GetRemotePort() { return context.Request.RemoteEndPoint.Port; }
         public override string GetLocalAddress() { return context.Request.LocalEndPoint.Address.ToString(); }
@@ -160,6 +168,9 @@ namespace Cassini
             switch (name.ToLowerInvariant())
             {
                 case "content-length":
+                    // a length the page declares ends the body there, as a client would read it
+                    contentLength = long.Parse(value);
+                    return;
                 case "transfer-encoding":
                 case "connection":
                 case "keep-alive":
@@ -197,8 +208,9 @@ namespace Cassini
         {
             try
             {
-                context.Response.ContentLength64 = response.Length;
-                response.WriteTo(context.Response.OutputStream);
+                long length = contentLength >= 0 && contentLength < response.Length ? contentLength : response.Length;
+                context.Response.ContentLength64 = length;
+                context.Response.OutputStream.Write(response.GetBuffer(), 0, (int)length);
                 context.Response.Close();
             }
             catch (Exception)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Xml;
 using CALSANIX.Engine;
 
@@ -129,9 +130,16 @@ namespace CALSANIX
                 DocumentElement.RemoveAttribute(name);
         }
 
+        /// <summary>The KSI data alone, under a Dokumenty root: its elements with their values only.</summary>
         public XmlDocument getPureKSI()
         {
-            throw new NotImplementedException("issue 9: KSI view and export");
+            var ksi = new XmlDocument();
+            ksi.AppendChild(ksi.CreateElement("Dokumenty"));
+            var info = (XmlElement)ksi.DocumentElement.AppendChild(ksi.ImportNode(Wniosek.SelectSingleNode("KSIInfo"), true));
+            foreach (XmlElement e in info.SelectNodes("descendant-or-self::*"))
+                foreach (XmlAttribute attribute in e.Attributes.Cast<XmlAttribute>().Where(a => a.Name != "val").ToList())
+                    e.RemoveAttributeNode(attribute);
+            return ksi;
         }
 
         public void Clean(bool removeIds)

@@ -53,6 +53,8 @@ namespace CALSANIX.Engine
             ShowNDWLink = e.GetAttribute("showNDWLink") == "true";
             PotrzebnyUpgrade = e.GetAttribute("potrzebnyUpgrade");
             KSIIDSystemuLokalnego = e.GetAttribute("ksiIDSystemuLokalnego");
+            if (e.GetAttribute("ksiConverter") == "true")
+                ksiConverter = new KSIConverter();
 
             var emptyXml = Path.Combine(dir, "Wniosek.xml");
             if (File.Exists(emptyXml))
@@ -89,12 +91,16 @@ namespace CALSANIX.Engine
         }
     }
 
-    /// <summary>Fills the application's KSI data from the rest of it.</summary>
+    /// <summary>Fills the application's KSI data from the rest of it: each value of KSIInfo is copied from the element its src names.</summary>
     public class KSIConverter
     {
         public void convert(XmlDocClass doc)
         {
-            throw new NotImplementedException("issue 9: KSI view and export");
+            foreach (XmlElement field in doc.Wniosek.SelectNodes("KSIInfo//*[@src]"))
+            {
+                var source = doc.Wniosek.SelectSingleNode(field.GetAttribute("src")) as XmlElement;
+                field.SetAttribute("val", source == null ? "" : source.GetAttribute("val"));
+            }
         }
     }
 }

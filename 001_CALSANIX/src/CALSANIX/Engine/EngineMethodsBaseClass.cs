@@ -109,6 +109,15 @@ namespace CALSANIX.Engine
             doc.DocumentElement.RemoveAttribute(FixingAttribute);
         }
 
+        /// <summary>The KSI section's export: the page saves the KSI data alone (<name>_ksi.xml).</summary>
+        [ClientVisibleMethod]
+        public virtual void ZapiszKSI(XmlDocClass doc)
+        {
+            doc.addKSI = true;
+            doc.onlyKSI = true;
+            CALSANIXSession.GenerPage.onZapiszXML();
+        }
+
         /// <summary>Marks a document just read from a file: what it needs mending is asked about.</summary>
         public virtual void EnableFixing(XmlDocClass doc)
         {

@@ -34,9 +34,16 @@ namespace ContextSensitiveHelp.Pages.UserControls
             }
         }
 
+        /// <summary>Lists the help items of the generator page's active section.</summary>
         protected void Page_Load(object sender, EventArgs e)
         {
-           
+            XmlMessage.XmlFile = Server.MapPath("~/ContextSensitiveHelp/Pages/Xml/HelpMessages.xml");
+            new ContextSensitiveHelp.Pages.Common.CacheManager(Cache).LoadMessages();
+            foreach (System.Xml.XmlElement item in XmlMessage.GetContextHelp(((Generator)Page).hfActiveDiv.Value))
+            {
+                MessageEntry entry = XmlMessage.GetMessageEntry(item.GetAttribute("id"), "pl");
+                ContextHelpText(entry.Title, entry.Message);
+            }
         }
 
         public void ContextHelpText(string sFieldName, string sHelpText)
