@@ -146,17 +146,26 @@ public class Browser
         return LastBody;
     }
 
+    /// <summary>The text of a zip's only entry, and its name.</summary>
+    public static string Unzip(byte[] zip, out string entryName)
+    {
+        using (var s = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new MemoryStream(zip)))
+        {
+            entryName = s.GetNextEntry().Name;
+            string text = new StreamReader(s, Encoding.UTF8).ReadToEnd();
+            Assert.IsNull(s.GetNextEntry(), "one entry");
+            return text;
+        }
+    }
+
     /// <summary>The application as Zapisz XML saves it.</summary>
     public System.Xml.XmlDocument SavedXml()
     {
         Click("btnZapiszXml");
-        using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new MemoryStream(Download(DownloadLink(Page)))))
-        {
-            zip.GetNextEntry();
-            var doc = new System.Xml.XmlDocument();
-            doc.Load(zip);
-            return doc;
-        }
+        string entry;
+        var doc = new System.Xml.XmlDocument();
+        doc.LoadXml(Unzip(Download(DownloadLink(Page)), out entry));
+        return doc;
     }
 
     /// <summary>The address of the download link that the info panel offers.</summary>

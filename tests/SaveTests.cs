@@ -3,30 +3,17 @@ using System.IO;
 using System.Security.Cryptography.Xml;
 using System.Text;
 using System.Xml;
-using ICSharpCode.SharpZipLib.Zip;
 using NUnit.Framework;
 
 public class SaveTests
 {
-    static string Unzip(byte[] zip, out string entryName)
-    {
-        using (var s = new ZipInputStream(new MemoryStream(zip)))
-        {
-            ZipEntry entry = s.GetNextEntry();
-            entryName = entry.Name;
-            string text = new StreamReader(s, Encoding.UTF8).ReadToEnd();
-            Assert.IsNull(s.GetNextEntry(), "one entry");
-            return text;
-        }
-    }
-
     [Test]
     public void ZapiszXmlDownloadsTheCleanedApplicationZipped()
     {
         var b = ValidationTests.FilledApplication();
         b.Click("btnZapiszXml");
         Assert.AreEqual("wniosek.zip_pokl", Browser.DownloadLink(b.Page));
-        string entry, xml = Unzip(b.Download("wniosek.zip_pokl"), out entry);
+        string entry, xml = Browser.Unzip(b.Download("wniosek.zip_pokl"), out entry);
         Assert.AreEqual("wniosek.xml", entry);
         var doc = new XmlDocument();
         doc.LoadXml(xml);
@@ -42,7 +29,7 @@ public class SaveTests
         var b = ValidationTests.FilledApplication();
         b.Click("btnZapiszSignedXml");
         Assert.AreEqual("PobierzSignedXML.aspx", Browser.DownloadLink(b.Page));
-        string entry, xml = Unzip(b.Download("PobierzSignedXML.aspx"), out entry);
+        string entry, xml = Browser.Unzip(b.Download("PobierzSignedXML.aspx"), out entry);
         Assert.AreEqual("wniosek.xml", entry);
         var doc = new XmlDocument { PreserveWhitespace = true };
         doc.LoadXml(xml);
