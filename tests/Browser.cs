@@ -92,13 +92,14 @@ public class Browser
 
     public string Submit(string page, string eventTarget, string activeDiv, string command, string[] fields, params string[] changes)
     {
-        var form = new Dictionary<string, string>
-        {
-            { "__EVENTTARGET", eventTarget }, { "__EVENTARGUMENT", "" },
-            { "__VIEWSTATE", Hidden(page, "__VIEWSTATE") }, { "hfSequenceID", Hidden(page, "hfSequenceID") },
-            { "hfActiveDiv", activeDiv }, { "txtAdd", "" }, { "txtAddMod", command }, { "txtAddCol", "" }, { "txtNumRows", "" },
-            { "hfPostBackData", string.Join("&", changes.Select(c => Encode(c.Substring(0, c.IndexOf('='))) + "=" + Encode(c.Substring(c.IndexOf('=') + 1)))) }
-        };
+        // every hidden field of the page goes back, as a browser sends it
+        var form = Regex.Matches(page, "<input type=\"hidden\" (?:name|id)=\"([^\"]*)\"[^>]*?(?: value=\"([^\"]*)\")? />").Cast<Match>()
+            .GroupBy(m => m.Groups[1].Value).ToDictionary(g => g.Key, g => HttpUtility.HtmlDecode(g.First().Groups[2].Value));
+        form["__EVENTTARGET"] = eventTarget;
+        form["hfActiveDiv"] = activeDiv;
+        form["txtAdd"] = form["txtAddCol"] = form["txtNumRows"] = "";
+        form["txtAddMod"] = command;
+        form["hfPostBackData"] = string.Join("&", changes.Select(c => Encode(c.Substring(0, c.IndexOf('='))) + "=" + Encode(c.Substring(c.IndexOf('=') + 1))));
         foreach (string field in fields ?? new string[0])
             form[field.Substring(0, field.IndexOf('='))] = field.Substring(field.IndexOf('=') + 1);
         return Page = Send("generator.aspx", "application/x-www-form-urlencoded",
