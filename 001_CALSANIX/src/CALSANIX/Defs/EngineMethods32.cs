@@ -1,7 +1,6 @@
 namespace CALSANIX.Defs
 {
     using System;
-    using System.Globalization;
     using System.Linq;
     using System.Xml;
     using CALSANIX.Engine;
@@ -23,17 +22,6 @@ namespace CALSANIX.Defs
         const string Schedule = "Wniosek/HarmonogramRealizacjiProjektu/Harmonogram/EtapHarmonogramu";
         const string DetailedBudget = "Wniosek/SzczegolowyBudzetProjektu/Kategoria";
         const string Budget = "Wniosek/BudzetProjektu/KategoriaWydatku/Kategoria";
-        static decimal Amount(XmlNode node)
-        {
-            decimal value;
-            string text = node == null ? "" : ((XmlElement)node).GetAttribute("val").Replace(" ", "").Replace(',', '.');
-            return decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : 0m;
-        }
-
-        static void SetAmount(XmlNode node, decimal value)
-        {
-            ((XmlElement)node).SetAttribute("val", value.ToString("0.00", CultureInfo.InvariantCulture));
-        }
 
         /// <summary>Lays out the schedule's years for the period, then remembers the period.</summary>
         public override void GenerowanieBudzetowIHarmonogramu(XmlDocClass doc)

@@ -35,6 +35,19 @@ namespace CALSANIX.Engine
                 && to >= from;
         }
 
+        /// <summary>An amount's value, written with a comma or a dot and spaces or not; 0 when it is no number.</summary>
+        protected static decimal Amount(XmlNode node)
+        {
+            decimal value;
+            string text = node == null ? "" : ((XmlElement)node).GetAttribute("val").Replace(" ", "").Replace(',', '.');
+            return decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : 0m;
+        }
+
+        protected static void SetAmount(XmlNode node, decimal value)
+        {
+            ((XmlElement)node).SetAttribute("val", value.ToString("0.00", CultureInfo.InvariantCulture));
+        }
+
         /// <summary>
         /// Asks about partners while the application declares a partnership, names no partner
         /// and the question (CzyPartnerzy/@v) has not been answered.
@@ -140,16 +153,12 @@ namespace CALSANIX.Engine
             return fixes.Count > 0;
         }
 
-        /// <summary>Writes every malformed amount as 0.00, or 0.00 when it is no number at all.</summary>
+        /// <summary>Rewrites every malformed amount in the form 0.00 (as 0.00 when it is no number at all).</summary>
         [ClientVisibleMethod]
         public virtual void Fix(XmlDocClass doc)
         {
             foreach (XmlElement amount in MalformedAmounts(doc).ToList())
-            {
-                decimal value;
-                decimal.TryParse(amount.GetAttribute("val").Replace(" ", "").Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out value);
-                amount.SetAttribute("val", value.ToString("0.00", CultureInfo.InvariantCulture));
-            }
+                SetAmount(amount, Amount(amount));
         }
 
         /// <summary>Readies a document read from a file for editing: its engine, its dictionaries, its period.</summary>
