@@ -13,6 +13,9 @@
     #menu a.active { background: #99c; color: #fff; }
     .field { margin: 4px 0; }
     .field label { display: inline-block; width: 260px; vertical-align: top; }
+    td { border: 1px solid #ccd; white-space: nowrap; }
+    td input[type=text] { width: 60px; }
+    .Okres { display: inline-block; width: 22px; margin: 0; text-align: center; }
   </style>
 </head>
 <body>

@@ -1,6 +1,6 @@
 /// <summary>
 /// The rest of the compiled edit view: its query data, its early-bound script and the template for
-/// Wniosek (c), which draws the menu of sections and the fields of the section named by mode.
+/// Wniosek (c), which draws the menu of sections and the tables and fields of the section named by mode.
 /// </summary>
 public static partial class Transform {
     // Names: 0 Dokumenty, 1 "", 2 Wniosek, 3 Slowniki, 4 div, 5 desc, 6 num, 7 val, 8 break, 9 type,
@@ -102,6 +102,180 @@ public static partial class Transform {
         return "";
     }
     
+    static void Attribute(System.Xml.Xsl.Runtime.XmlQueryOutput output, string name, string value) {
+        output.WriteStartAttributeUnchecked(name);
+        output.WriteStringUnchecked(value);
+        output.WriteEndAttributeUnchecked();
+    }
+    
+    /// <summary>A button that sends a command of the page through its hidden text boxes.</summary>
+    static void Command(System.Xml.Xsl.Runtime.XmlQueryOutput output, string text, string command, string path, string col, string rows) {
+        output.WriteStartElementUnchecked("button");
+        Attribute(output, "type", "button");
+        Attribute(output, "onclick", "$('txtAddMod').value='" + command + "'; $('txtAdd').value='" + path + "'; $('txtAddCol').value='" + col + "'; $('txtNumRows').value='" + rows + "'; doPost();");
+        output.StartElementContentUnchecked();
+        output.WriteStringUnchecked(text);
+        output.WriteEndElementUnchecked("button");
+    }
+    
+    /// <summary>The control of one value element (fieldNav), after its label when label is set; text alone in a header row.</summary>
+    static void Control(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Xml.Xsl.CompiledQuery.Script1 script, System.Xml.XPath.XPathNavigator fieldNav, bool label, bool header) {
+        System.Xml.Xsl.Runtime.XmlQueryOutput output = p.Output;
+        string val = a(p, fieldNav, 7);
+        string type = a(p, fieldNav, 9);
+        string id = a(p, fieldNav, 10);
+        string desc = a(p, fieldNav, 5);
+        if (header) {
+            output.WriteStartElementUnchecked("span");
+            Attribute(output, "class", fieldNav.LocalName);
+            output.StartElementContentUnchecked();
+            output.WriteStringUnchecked(val);
+            output.WriteEndElementUnchecked("span");
+            return;
+        }
+        if (label) {
+            output.WriteStartElementUnchecked("label");
+            Attribute(output, "for", id);
+            Attribute(output, "onclick", "CallBackHelp('Help" + fieldNav.LocalName + "', '');");
+            output.StartElementContentUnchecked();
+            output.WriteStringUnchecked(((desc.Length != 0) ? desc : fieldNav.LocalName) + " " + a(p, fieldNav, 6));
+            output.WriteEndElementUnchecked("label");
+        }
+        string dictionary = a(p, fieldNav, 11);
+        if (string.Equals(type, "tn")) {
+            d(p, new System.Xml.XPath.XPathNavigator[] { fieldNav.Clone() }, "");
+        }
+        else if (string.Equals(type, "check")) {
+            e(p, new System.Xml.XPath.XPathNavigator[] { fieldNav.Clone() }, "", "");
+        }
+        else if (string.Equals(fieldNav.LocalName, "Okres")) {
+            // a period of a task's schedule row: its box stores checked / unchecked
+            output.WriteStartElementUnchecked("input");
+            Attribute(output, "type", "checkbox");
+            Attribute(output, "class", "Okres");
+            Attribute(output, "id", id);
+            Attribute(output, "value", "checked");
+            if (string.Equals(val, "checked")) {
+                Attribute(output, "checked", "checked");
+            }
+            output.StartElementContentUnchecked();
+            output.WriteEndElementUnchecked("input");
+        }
+        else if (string.Equals(type, "kwota") || string.Equals(type, "kwotaRO")) {
+            output.WriteRaw(script.renderMoneyTextbox(id, val, 80.0, string.Equals(type, "kwotaRO")));
+        }
+        else if (dictionary.Length != 0) {
+            System.Collections.Generic.IList<System.Xml.XPath.XPathNavigator> dictionaries = Slowniki(p);
+            System.Xml.XPath.XPathNodeIterator items = (dictionaries.Count != 0)
+                ? dictionaries[0].Select(dictionary + "/*")
+                : fieldNav.SelectChildren(System.Xml.XPath.XPathNodeType.Element);
+            output.WriteRaw(script.renderListbox(id, val, items));
+        }
+        else {
+            output.WriteStartElementUnchecked(string.Equals(type, "tekst") ? "textarea" : "input");
+            Attribute(output, "id", id);
+            Attribute(output, "name", id);
+            if (string.Equals(type, "tekst")) {
+                Attribute(output, "rows", "4");
+                output.StartElementContentUnchecked();
+                output.WriteStringUnchecked(val);
+                output.WriteEndElementUnchecked("textarea");
+            }
+            else {
+                Attribute(output, "maxlength", System.Xml.XmlConvert.ToString(maxLength(p)));
+                Attribute(output, "type", "text");
+                Attribute(output, "value", val);
+                if (string.Equals(fieldNav.LocalName, "DataOd") || string.Equals(fieldNav.LocalName, "DataDo")) {
+                    // a changed period lays out the schedule and the budgets anew
+                    Attribute(output, "onchange", "$('txtAddMod').value='Date'; doPost();");
+                }
+                output.StartElementContentUnchecked();
+                output.WriteEndElementUnchecked("input");
+            }
+        }
+    }
+    
+    /// <summary>
+    /// The schedule's Etap rows and both budgets' Kategoria rows as a table: a Rok (or other child)
+    /// a cell holding its values in document order, a header row (one of no task) as text, with
+    /// the commands of a task, a phase and a section. Rows and values whose break is 1 are not drawn.
+    /// </summary>
+    static void Table(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Xml.Xsl.CompiledQuery.Script1 script, System.Xml.XPath.XPathNavigator section) {
+        System.Xml.Xsl.Runtime.XmlQueryOutput output = p.Output;
+        const string detailedBudget = "Wniosek/SzczegolowyBudzetProjektu/Kategoria";
+        System.Xml.XPath.XPathNodeIterator rows = section.Select("Harmonogram/EtapHarmonogramu/Etap|Kategoria|KategoriaWydatku/Kategoria");
+        if (rows.Count == 0) {
+            return;
+        }
+        output.WriteStartElementUnchecked("table");
+        output.StartElementContentUnchecked();
+        while (rows.MoveNext()) {
+            System.Xml.XPath.XPathNavigator row = rows.Current.Clone();
+            System.Xml.XPath.XPathNavigator owner = row.Clone();
+            if (string.Equals(row.LocalName, "Etap")) {
+                owner.MoveToParent();
+            }
+            if (string.Equals(a(p, row, 8), "1") || string.Equals(a(p, owner, 8), "1")) {
+                continue;
+            }
+            string guid = owner.GetAttribute("guid", "");
+            bool header = guid.Length == 0;
+            output.WriteStartElementUnchecked("tr");
+            output.StartElementContentUnchecked();
+            output.WriteStartElementUnchecked("td");
+            output.StartElementContentUnchecked();
+            if (row.MoveToAttribute(p.GetAtomizedName(7), p.GetAtomizedName(1))) {
+                row.MoveToParent();
+                if (header) {
+                    output.WriteStringUnchecked(a(p, row, 7));
+                }
+                else {
+                    Control(p, script, row, true, false);
+                }
+            }
+            else {
+                output.WriteStringUnchecked(header ? a(p, row, 5) : a(p, row, 6));
+            }
+            if (!header && string.Equals(row.LocalName, "Etap")) {
+                int position = (int)(double)row.Evaluate("count(preceding-sibling::Etap)+1");
+                if (position == 1) {
+                    Command(output, "Dodaj etap", "GuidHarmonogram", "", guid, "");
+                }
+                else {
+                    Command(output, "Usuń etap", "Usun", "Wniosek/HarmonogramRealizacjiProjektu/Harmonogram/EtapHarmonogramu[@guid=\"" + guid + "\"]/Etap", "", System.Xml.XmlConvert.ToString(position));
+                }
+            }
+            if (string.Equals(row.GetAttribute("csvType", ""), "2")) {
+                Command(output, "Usuń zadanie", "UsunGuid", detailedBudget, "", guid);
+                Command(output, "Dodaj pozycję", "Guid", detailedBudget, guid, "2");
+            }
+            output.WriteEndElementUnchecked("td");
+            if (header && string.Equals(row.LocalName, "Kategoria")) {
+                // over the task's name: a budget's header holds only the years
+                output.WriteStartElementUnchecked("td");
+                output.StartElementContentUnchecked();
+                output.WriteEndElementUnchecked("td");
+            }
+            for (bool more = row.MoveToFirstChild(); more; more = row.MoveToNext(System.Xml.XPath.XPathNodeType.Element)) {
+                if (row.NodeType != System.Xml.XPath.XPathNodeType.Element) {
+                    continue;
+                }
+                output.WriteStartElementUnchecked("td");
+                output.StartElementContentUnchecked();
+                System.Xml.XPath.XPathNodeIterator values = row.SelectDescendants(System.Xml.XPath.XPathNodeType.Element, true);
+                while (values.MoveNext()) {
+                    System.Xml.XPath.XPathNavigator value = values.Current;
+                    if (value.MoveToAttribute(p.GetAtomizedName(7), p.GetAtomizedName(1)) && value.MoveToParent() && !string.Equals(a(p, value, 8), "1")) {
+                        Control(p, script, value, a(p, value, 5).Length != 0, header);
+                    }
+                }
+                output.WriteEndElementUnchecked("td");
+            }
+            output.WriteEndElementUnchecked("tr");
+        }
+        output.WriteEndElementUnchecked("table");
+    }
+    
     static void c(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Xml.XPath.XPathNavigator node) {
         System.Xml.Xsl.Runtime.XmlQueryOutput output = p.Output;
         System.Xml.Xsl.CompiledQuery.Script1 script = (System.Xml.Xsl.CompiledQuery.Script1)p.GetEarlyBoundObject(0);
@@ -109,15 +283,11 @@ public static partial class Transform {
         string active = (modeSeq.Count != 0) ? modeSeq[0].Value : "";
         output.WriteStartElementLocalName("div");
         output.WriteNamespaceDeclarationUnchecked("xs", "http://tempuri.org/gwaxslt.xsd");
-        output.WriteStartAttributeUnchecked("id");
-        output.WriteStringUnchecked("form");
-        output.WriteEndAttributeUnchecked();
+        Attribute(output, "id", "form");
         output.StartElementContentUnchecked();
         // menu: every section of Wniosek, the active one marked
         output.WriteStartElementUnchecked("div");
-        output.WriteStartAttributeUnchecked("id");
-        output.WriteStringUnchecked("menu");
-        output.WriteEndAttributeUnchecked();
+        Attribute(output, "id", "menu");
         output.StartElementContentUnchecked();
         System.Xml.XPath.XPathNavigator sectionNav = node.Clone();
         for (bool more = sectionNav.MoveToFirstChild(); more; more = sectionNav.MoveToNext(System.Xml.XPath.XPathNodeType.Element)) {
@@ -126,115 +296,52 @@ public static partial class Transform {
                 continue;
             }
             output.WriteStartElementUnchecked("a");
-            output.WriteStartAttributeUnchecked("href");
-            output.WriteStringUnchecked("#");
-            output.WriteEndAttributeUnchecked();
-            output.WriteStartAttributeUnchecked("class");
-            output.WriteStringUnchecked(string.Equals(div, active) ? "menu active" : "menu");
-            output.WriteEndAttributeUnchecked();
-            output.WriteStartAttributeUnchecked("onclick");
-            output.WriteStringUnchecked("$('hfActiveDiv').value='" + div + "'; doPost(); return false;");
-            output.WriteEndAttributeUnchecked();
+            Attribute(output, "href", "#");
+            Attribute(output, "class", string.Equals(div, active) ? "menu active" : "menu");
+            Attribute(output, "onclick", "$('hfActiveDiv').value='" + div + "'; doPost(); return false;");
             output.StartElementContentUnchecked();
             output.WriteStringUnchecked(a(p, sectionNav, 5));
             output.WriteEndElementUnchecked("a");
         }
         output.WriteEndElementUnchecked("div");
-        // the active section: one labelled control for every value element not hidden
+        // the active section: its table, then one labelled control for every other value element not hidden
+        System.Xml.XPath.XPathExpression inTable = System.Xml.XPath.XPathExpression.Compile("Harmonogram//*|SzczegolowyBudzetProjektu//*|KategoriaWydatku//*");
         sectionNav = node.Clone();
         for (bool more = sectionNav.MoveToFirstChild(); more; more = sectionNav.MoveToNext(System.Xml.XPath.XPathNodeType.Element)) {
             if (sectionNav.NodeType != System.Xml.XPath.XPathNodeType.Element || !string.Equals(a(p, sectionNav, 4), active) || active.Length == 0) {
                 continue;
             }
             output.WriteStartElementUnchecked("div");
-            output.WriteStartAttributeUnchecked("id");
-            output.WriteStringUnchecked(active);
-            output.WriteEndAttributeUnchecked();
-            output.WriteStartAttributeUnchecked("class");
-            output.WriteStringUnchecked("section");
-            output.WriteEndAttributeUnchecked();
+            Attribute(output, "id", active);
+            Attribute(output, "class", "section");
             output.StartElementContentUnchecked();
             output.WriteStartElementUnchecked("h2");
             output.StartElementContentUnchecked();
             output.WriteStringUnchecked(a(p, sectionNav, 5));
             output.WriteEndElementUnchecked("h2");
+            Table(p, script, sectionNav);
             System.Xml.XPath.XPathNodeIterator fields = sectionNav.SelectDescendants(System.Xml.XPath.XPathNodeType.Element, true);
             while (fields.MoveNext()) {
                 System.Xml.XPath.XPathNavigator fieldNav = fields.Current;
                 if (!fieldNav.MoveToAttribute(p.GetAtomizedName(7), p.GetAtomizedName(1))) {
                     continue;
                 }
-                string val = fieldNav.Value;
                 fieldNav.MoveToParent();
-                if (string.Equals(a(p, fieldNav, 8), "1")) {
+                if (string.Equals(a(p, fieldNav, 8), "1") || fieldNav.Matches(inTable)) {
                     continue;
                 }
-                string type = a(p, fieldNav, 9);
-                string id = a(p, fieldNav, 10);
-                string label = a(p, fieldNav, 5);
                 output.WriteStartElementUnchecked("div");
-                output.WriteStartAttributeUnchecked("class");
-                output.WriteStringUnchecked("field");
-                output.WriteEndAttributeUnchecked();
+                Attribute(output, "class", "field");
                 output.StartElementContentUnchecked();
-                output.WriteStartElementUnchecked("label");
-                output.WriteStartAttributeUnchecked("for");
-                output.WriteStringUnchecked(id);
-                output.WriteEndAttributeUnchecked();
-                output.WriteStartAttributeUnchecked("onclick");
-                output.WriteStringUnchecked("CallBackHelp('Help" + fieldNav.LocalName + "', '');");
-                output.WriteEndAttributeUnchecked();
-                output.StartElementContentUnchecked();
-                output.WriteStringUnchecked(((label.Length != 0) ? label : fieldNav.LocalName) + " " + a(p, fieldNav, 6));
-                output.WriteEndElementUnchecked("label");
-                string dictionary = a(p, fieldNav, 11);
-                if (string.Equals(type, "tn")) {
-                    d(p, new System.Xml.XPath.XPathNavigator[] { fieldNav.Clone() }, "");
-                }
-                else if (string.Equals(type, "check")) {
-                    e(p, new System.Xml.XPath.XPathNavigator[] { fieldNav.Clone() }, "", "");
-                }
-                else if (string.Equals(type, "kwota") || string.Equals(type, "kwotaRO")) {
-                    output.WriteRaw(script.renderMoneyTextbox(id, val, 80.0, string.Equals(type, "kwotaRO")));
-                }
-                else if (dictionary.Length != 0) {
-                    System.Collections.Generic.IList<System.Xml.XPath.XPathNavigator> dictionaries = Slowniki(p);
-                    System.Xml.XPath.XPathNodeIterator items = (dictionaries.Count != 0)
-                        ? dictionaries[0].Select(dictionary + "/*")
-                        : fieldNav.SelectChildren(System.Xml.XPath.XPathNodeType.Element);
-                    output.WriteRaw(script.renderListbox(id, val, items));
-                }
-                else {
-                    output.WriteStartElementUnchecked(string.Equals(type, "tekst") ? "textarea" : "input");
-                    output.WriteStartAttributeUnchecked("id");
-                    output.WriteStringUnchecked(id);
-                    output.WriteEndAttributeUnchecked();
-                    output.WriteStartAttributeUnchecked("name");
-                    output.WriteStringUnchecked(id);
-                    output.WriteEndAttributeUnchecked();
-                    if (string.Equals(type, "tekst")) {
-                        output.WriteStartAttributeUnchecked("rows");
-                        output.WriteStringUnchecked("4");
-                        output.WriteEndAttributeUnchecked();
-                        output.StartElementContentUnchecked();
-                        output.WriteStringUnchecked(val);
-                        output.WriteEndElementUnchecked("textarea");
-                    }
-                    else {
-                        output.WriteStartAttributeUnchecked("maxlength");
-                        output.WriteStringUnchecked(System.Xml.XmlConvert.ToString(maxLength(p)));
-                        output.WriteEndAttributeUnchecked();
-                        output.WriteStartAttributeUnchecked("type");
-                        output.WriteStringUnchecked("text");
-                        output.WriteEndAttributeUnchecked();
-                        output.WriteStartAttributeUnchecked("value");
-                        output.WriteStringUnchecked(val);
-                        output.WriteEndAttributeUnchecked();
-                        output.StartElementContentUnchecked();
-                        output.WriteEndElementUnchecked("input");
-                    }
-                }
+                Control(p, script, fieldNav, true, false);
                 output.WriteEndElementUnchecked("div");
+            }
+            if (string.Equals(sectionNav.LocalName, "SzczegolowyBudzetProjektu")) {
+                Command(output, "Dodaj zadanie", "AllRows", "", "", "");
+                Command(output, "Przelicz", "WyliczanieSzczegolowegoBudzetu", "", "", "");
+            }
+            else if (string.Equals(sectionNav.LocalName, "BudzetProjektu")) {
+                Command(output, "Przelicz", "WyliczanieBudzetu", "", "", "");
             }
             output.WriteRaw(System.Convert.ToString(script.renderXPathPoint("Wniosek/" + sectionNav.LocalName)));
             output.WriteEndElementUnchecked("div");

@@ -5,7 +5,8 @@ var toSend = {};
 function $(id) { return document.getElementById(id); }
 
 function controlValue(c) {
-    if (c.type == 'checkbox') return c.checked ? 'T' : 'N';
+    // a schedule period's box stores checked / unchecked, any other box T / N
+    if (c.type == 'checkbox') return c.value == 'checked' ? (c.checked ? 'checked' : 'unchecked') : (c.checked ? 'T' : 'N');
     if (c.type == 'radio') return c.checked ? c.value : null;
     return c.value;
 }

@@ -102,19 +102,18 @@ namespace CALSANIX.Defs
                 previousTo = to;
             }
             // A short period rebuilds the schedule from the empty template. The old
-            // HarmonogramRealizacjiProjektu is removed and a fresh element is appended, and its
-            // InnerXml is copied from the template. This discards all entered schedule values.
+            // HarmonogramRealizacjiProjektu is replaced by an empty copy of it (its attributes), and
+            // its InnerXml is copied from the template. This discards all entered schedule values.
             if ((monthCount > 0) && (monthCount < 13))
             {
                 // The template document comes from the current engine's EmptyXml and is read only
                 // for its schedule subtree.
                 XmlDocClass emptyDoc = new XmlDocClass(CALSANIXSession.CurrentEngine.EmptyXml);
                 XmlNode oldSchedule = xmlDoc.DocumentElement.SelectSingleNode("Wniosek").SelectSingleNode("HarmonogramRealizacjiProjektu");
-                xmlDoc.DocumentElement.SelectSingleNode("Wniosek").RemoveChild(oldSchedule);
-                XmlElement newSchedule = xmlDoc.CreateElement("HarmonogramRealizacjiProjektu");
-                xmlDoc.DocumentElement.SelectSingleNode("Wniosek").AppendChild(newSchedule);
-                // Only the children are copied, so the new element keeps the name that was created
-                // on xmlDoc. The nodes are parsed into this document, so no import is needed.
+                XmlElement newSchedule = (XmlElement) oldSchedule.CloneNode(false);
+                xmlDoc.DocumentElement.SelectSingleNode("Wniosek").ReplaceChild(newSchedule, oldSchedule);
+                // Only the children are copied, so the new element keeps the name and attributes
+                // of the old one. The nodes are parsed into this document, so no import is needed.
                 newSchedule.InnerXml = ((XmlElement) emptyDoc.DocumentElement.SelectSingleNode("Wniosek").SelectSingleNode("HarmonogramRealizacjiProjektu")).InnerXml;
                 try
                 {
@@ -146,9 +145,8 @@ namespace CALSANIX.Defs
             {
                 XmlDocClass emptyDoc = new XmlDocClass(CALSANIXSession.CurrentEngine.EmptyXml);
                 XmlNode oldSchedule = xmlDoc.DocumentElement.SelectSingleNode("Wniosek").SelectSingleNode("HarmonogramRealizacjiProjektu");
-                xmlDoc.DocumentElement.SelectSingleNode("Wniosek").RemoveChild(oldSchedule);
-                XmlElement newSchedule = xmlDoc.CreateElement("HarmonogramRealizacjiProjektu");
-                xmlDoc.DocumentElement.SelectSingleNode("Wniosek").AppendChild(newSchedule);
+                XmlElement newSchedule = (XmlElement) oldSchedule.CloneNode(false);
+                xmlDoc.DocumentElement.SelectSingleNode("Wniosek").ReplaceChild(newSchedule, oldSchedule);
                 newSchedule.InnerXml = ((XmlElement) emptyDoc.DocumentElement.SelectSingleNode("Wniosek").SelectSingleNode("HarmonogramRealizacjiProjektu")).InnerXml;
                 try
                 {
