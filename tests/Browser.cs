@@ -84,6 +84,30 @@ public class Browser
         return Submit(Page, "txtAdd", activeDiv, command, new[] { "txtAdd=" + path, "txtAddCol=" + col, "txtNumRows=" + rows }, changes);
     }
 
+    /// <summary>Presses the nth button of the view with this text: the command its onclick puts in the hidden text boxes.</summary>
+    public string Press(string text, int nth = 0, params string[] changes)
+    {
+        Match m = Regex.Matches(Page, "<button type=\"button\" onclick=\"\\$\\('txtAddMod'\\).value='([^']*)'; \\$\\('txtAdd'\\).value='([^']*)'; " +
+            "\\$\\('txtAddCol'\\).value='([^']*)'; \\$\\('txtNumRows'\\).value='([^']*)'; doPost\\(\\);\">" + Regex.Escape(text) + "</button>")[nth];
+        string[] v = m.Groups.Cast<Group>().Skip(1).Select(g => HttpUtility.HtmlDecode(g.Value)).ToArray();
+        return Command(Hidden(Page, "hfActiveDiv"), v[0], v[1], v[2], v[3], changes);
+    }
+
+    /// <summary>Types a value into the labelled field and leaves it: its onchange queues it and may send a command.</summary>
+    public string Change(string label, string value)
+    {
+        string id = IdOf(Page, label);
+        Match command = Regex.Match(Page, "id=\"" + Regex.Escape(id) + "\"[^>]*onchange=\"[^\"]*\\$\\('txtAddMod'\\).value='([^']*)'");
+        return Command(Hidden(Page, "hfActiveDiv"), command.Groups[1].Value, changes: new[] { id + "=" + value });
+    }
+
+    /// <summary>The ids of the schedule's period boxes, and which are ticked.</summary>
+    public static Dictionary<string, bool> Periods(string page)
+    {
+        return Regex.Matches(page, "<input type=\"checkbox\" class=\"Okres\" id=\"([^\"]*)\" value=\"checked\"( checked=\"checked\")?").Cast<Match>()
+            .ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Success);
+    }
+
     /// <summary>Clicks one of the page's buttons.</summary>
     public string Click(string button, params string[] changes)
     {

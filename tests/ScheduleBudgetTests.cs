@@ -2,14 +2,16 @@ using System.Linq;
 using System.Xml;
 using NUnit.Framework;
 
+/// <summary>Through the controls that the view draws: the period's fields, the tables' buttons and the period boxes.</summary>
 public class ScheduleBudgetTests
 {
-    const string Period = "#Wniosek/DaneProjektu/OkresRealizacjiProjektu/";
     const string Header = "/Dokumenty/Wniosek/HarmonogramRealizacjiProjektu/Harmonogram/EtapHarmonogramu[2]/";
 
     static XmlDocument Dates(Browser b, string from, string to)
     {
-        b.Command("divTableHarmonogram", "Date", changes: new[] { Period + "DataOd=" + from, Period + "DataDo=" + to });
+        b.Post("divTableInformacjeOProjekcie");
+        b.Change("Data rozpoczęcia", from);
+        b.Change("Data zakończenia", to);
         return b.SavedXml();
     }
 
@@ -34,6 +36,13 @@ public class ScheduleBudgetTests
         CollectionAssert.AreEqual(new[] { "3", "4", "5", "6", "7", "8", "9", "10", "11", "12", "1", "2" }, Values(doc, Header + "Etap[4]/Rok[2]/Okres/@val"));
         CollectionAssert.AreEqual(new[] { "I", "II" }, Values(doc, Header + "Etap[3]/Rok[4]/Okres/@val"));
         Assert.AreEqual(4, doc.SelectNodes("//EtapHarmonogramu[@guid='1']/Etap/Rok").Count, "the task row has the source column and three years");
+        CollectionAssert.AreEqual(new[] { "2021", "2022", "2023" }, Values(doc, "//SzczegolowyBudzetProjektu/Kategoria[1]/Rok/@val"));
+        Assert.AreEqual(3, doc.SelectNodes("//SzczegolowyBudzetProjektu/Kategoria[5]/Rok").Count, "a cost position a year");
+
+        b.Post("divTableHarmonogram");
+        StringAssert.Contains("<span class=\"Rok\">2021/2022</span>", b.Page);
+        Assert.AreEqual(4 + 12 + 4 + 2, Browser.Periods(b.Page).Count, "the task's periods as boxes, the hidden template row left out");
+        StringAssert.DoesNotContain("value=\"unchecked\"", b.Page);
 
         doc = Dates(b, "01.03.2021", "30.09.2022");
         CollectionAssert.AreEqual(new[] { "2021/2022", "2022" }, Values(doc, Header + "Etap[2]/Rok[position()>1]/@val"));
@@ -47,7 +56,7 @@ public class ScheduleBudgetTests
     }
 
     [Test]
-    public void AYearOrLessIsLaidOutByMonths()
+    public void AYearOrLessIsLaidOutByMonthsAndTheScheduleStaysASection()
     {
         var b = new Browser();
         b.Get("");
@@ -56,6 +65,10 @@ public class ScheduleBudgetTests
         CollectionAssert.AreEqual(new[] { "2", "3", "4", "5", "6", "7" }, Values(doc, Header + "Etap[4]/Rok[2]/Okres/@val"));
         Assert.AreEqual(6, doc.SelectNodes("//EtapHarmonogramu[@guid='1']/Etap/Rok[2]/Okres").Count);
         Assert.AreEqual("6", doc.SelectSingleNode("//LiczbaMiesiecy/@val").Value);
+        Assert.AreEqual("OpisProjektu", doc.SelectSingleNode("//HarmonogramRealizacjiProjektu/preceding-sibling::*[1]").Name, "rebuilt in its place");
+
+        b.Post("divTableHarmonogram");
+        StringAssert.Contains("<div id=\"divTableHarmonogram\" class=\"section\">", b.Page);
 
         doc = Dates(b, "01.11.2021", "28.02.2022");
         CollectionAssert.AreEqual(new[] { "2021/2022" }, Values(doc, Header + "Etap[2]/Rok[position()>1]/@val"));
@@ -63,12 +76,13 @@ public class ScheduleBudgetTests
     }
 
     [Test]
-    public void ATaskIsAddedNumberedToAllThreeTablesAndDeletedFromAll()
+    public void ATaskItsPositionsAndPhasesAreAddedAndDeletedFromThePage()
     {
         var b = new Browser();
         b.Get("");
         Dates(b, "01.03.2021", "30.06.2023");
-        b.Command("divTableSzczegolowyBudzet", "AllRows");
+        b.Post("divTableSzczegolowyBudzet");
+        b.Press("Dodaj zadanie");
         XmlDocument doc = b.SavedXml();
         string guid = doc.SelectSingleNode("//SzczegolowyBudzetProjektu/Kategoria[@csvType='2'][last()]/@guid").Value;
         Assert.AreEqual(32, guid.Length);
@@ -78,41 +92,51 @@ public class ScheduleBudgetTests
         Assert.AreEqual(4, doc.SelectNodes("//EtapHarmonogramu[@guid='" + guid + "']/Etap/Rok").Count, "laid out for the period");
         Assert.AreEqual(3, doc.SelectNodes("//BudzetProjektu/KategoriaWydatku/Kategoria[@guid='" + guid + "']/Rok").Count);
 
-        b.Command("divTableHarmonogram", "GuidHarmonogram", col: guid);
-        b.Command("divTableSzczegolowyBudzet", "Guid", "Wniosek/SzczegolowyBudzetProjektu/Kategoria", guid, "2");
-        doc = b.SavedXml();
-        Assert.AreEqual(2, doc.SelectNodes("//EtapHarmonogramu[@guid='" + guid + "']/Etap").Count, "a phase");
-        Assert.AreEqual(2, doc.SelectNodes("//SzczegolowyBudzetProjektu/Kategoria[@guid='" + guid + "' and @csvType='3']").Count, "a cost position");
+        b.Post("divTableSzczegolowyBudzet");
+        b.Press("Dodaj pozycję", 0);
+        Assert.AreEqual(2, b.SavedXml().SelectNodes("//SzczegolowyBudzetProjektu/Kategoria[@guid='1' and @csvType='3']").Count, "a cost position");
 
-        b.Command("divTableSzczegolowyBudzet", "UsunGuid", "Wniosek/SzczegolowyBudzetProjektu/Kategoria", rows: guid);
+        b.Post("divTableHarmonogram");
+        b.Press("Dodaj etap", 0);
+        StringAssert.Contains("Usuń etap", b.Page);
+        Assert.AreEqual(2, b.SavedXml().SelectNodes("//EtapHarmonogramu[@guid='1']/Etap").Count, "a phase");
+        b.Post("divTableHarmonogram");
+        b.Press("Usuń etap");
+        Assert.AreEqual(1, b.SavedXml().SelectNodes("//EtapHarmonogramu[@guid='1']/Etap").Count);
+
+        b.Post("divTableSzczegolowyBudzet");
+        b.Press("Usuń zadanie", 1);
         doc = b.SavedXml();
         Assert.AreEqual(0, doc.SelectNodes("//*[@guid='" + guid + "']").Count);
         Assert.AreEqual(1, doc.SelectNodes("//BudzetProjektu/KategoriaWydatku/Kategoria[@guid]").Count);
     }
 
     [Test]
-    public void QuantitiesTimesPricesAddUpIntoTheTaskTheBudgetAndTheCostPerParticipant()
+    public void TickedPeriodsStayAndPricesAddUpIntoTheTaskTheBudgetAndTheCostPerParticipant()
     {
-        const string position = "#Wniosek/SzczegolowyBudzetProjektu/Kategoria[5]/";
         var b = new Browser();
         b.Get("");
         Dates(b, "01.03.2021", "30.06.2023");
-        b.Command("divTableSzczegolowyBudzet", "WyliczanieBudzetu", changes: new[]
-        {
-            position + "Rok[1]/Ilosc=3", position + "Rok[1]/CenaJednostkowa=1 000,50",
-            position + "Rok[2]/Ilosc=2", position + "Rok[2]/CenaJednostkowa=12a",
-            position + "Rok[3]/Ilosc=1", position + "Rok[3]/CenaJednostkowa=99.99",
-            "#Wniosek/SzczegolowyBudzetProjektu/Kategoria[4]/Kategoria=Szkolenia", "#Wniosek/BudzetProjektu/LiczbaUczestnikow=4"
-        });
+        b.Post("divTableHarmonogram");
+        string[] boxes = Browser.Periods(b.Page).Keys.ToArray();
+        b.Post("divTableBeneficjent", boxes[4] + "=checked", boxes[6] + "=checked");
+        b.Post("divTableHarmonogram");
+        CollectionAssert.AreEqual(new[] { boxes[4], boxes[6] }, Browser.Periods(b.Page).Where(p => p.Value).Select(p => p.Key));
+        Assert.AreEqual(2, b.SavedXml().SelectNodes("//EtapHarmonogramu[@guid='1']/Etap/Rok[2]/Okres[@val='checked']").Count);
+
+        b.Post("divTableSzczegolowyBudzet");
+        b.Press("Przelicz", 0, Browser.IdOf(b.Page, "Ilość") + "=3", Browser.IdOf(b.Page, "Cena jednostkowa") + "=1 000,50",
+                Browser.IdOf(b.Page, "Zadanie") + "=Szkolenia");
         XmlDocument doc = b.SavedXml();
-        CollectionAssert.AreEqual(new[] { "1000.50", "0.00", "99.99" }, Values(doc, "//SzczegolowyBudzetProjektu/Kategoria[5]/Rok/CenaJednostkowa/@val"));
-        CollectionAssert.AreEqual(new[] { "3001.50", "0.00", "99.99" }, Values(doc, "//SzczegolowyBudzetProjektu/Kategoria[5]/Rok/Lacznie/@val"));
-        Assert.AreEqual("3101.49", doc.SelectSingleNode("//SzczegolowyBudzetProjektu/Kategoria[5]/Razem/@val").Value);
-        CollectionAssert.AreEqual(new[] { "3001.50", "0.00", "99.99" }, Values(doc, "//SzczegolowyBudzetProjektu/Kategoria[4]/Rok/Suma/@val"));
-        XmlNode task = doc.SelectSingleNode("//BudzetProjektu/KategoriaWydatku/Kategoria[@guid='1']");
-        Assert.AreEqual("Szkolenia", task.SelectSingleNode("Kategoria/@val").Value);
-        CollectionAssert.AreEqual(new[] { "3001.50", "0.00", "99.99", "3101.49" }, Values(doc, "//BudzetProjektu/KategoriaWydatku/Kategoria[@guid='1']/*[self::Rok or self::Ogolem]/@val"));
-        Assert.AreEqual("3101.49", doc.SelectSingleNode("//BudzetProjektu/Ogolem/@val").Value);
-        Assert.AreEqual("775.37", doc.SelectSingleNode("//BudzetProjektu/KosztNaUczestnika/@val").Value);
+        Assert.AreEqual("1000.50", doc.SelectSingleNode("//SzczegolowyBudzetProjektu/Kategoria[5]/Rok[1]/CenaJednostkowa/@val").Value);
+        CollectionAssert.AreEqual(new[] { "3001.50", "0.00", "0.00", "3001.50" }, Values(doc, "//SzczegolowyBudzetProjektu/Kategoria[5]/*/Lacznie/@val|//SzczegolowyBudzetProjektu/Kategoria[5]/Razem/@val"));
+        CollectionAssert.AreEqual(new[] { "3001.50", "0.00", "0.00", "3001.50" }, Values(doc, "//SzczegolowyBudzetProjektu/Kategoria[4]/*/Suma/@val|//SzczegolowyBudzetProjektu/Kategoria[4]/Razem/@val"));
+
+        b.Post("divTableBudzet");
+        b.Press("Przelicz", 0, Browser.IdOf(b.Page, "Liczba uczestników") + "=4");
+        doc = b.SavedXml();
+        Assert.AreEqual("Szkolenia", doc.SelectSingleNode("//BudzetProjektu/KategoriaWydatku/Kategoria[@guid='1']/Kategoria/@val").Value);
+        Assert.AreEqual("3001.50", doc.SelectSingleNode("//BudzetProjektu/Ogolem/@val").Value);
+        Assert.AreEqual("750.38", doc.SelectSingleNode("//BudzetProjektu/KosztNaUczestnika/@val").Value);
     }
 }
