@@ -25,12 +25,12 @@
   <div id="toolbar">
     <input type="button" value="Nowy" onclick="$('txtAddMod').value='NowyDokument'; doPost();" />
     <input type="button" value="Otwórz" onclick="$('hfActiveDiv').value='uploadPanel'; doPost();" />
-    <input type="button" value="Sprawdź" onclick="$('btnSprawdz').click();" />
-    <input type="button" value="Zapisz XML" onclick="$('btnZapiszXml').click();" />
-    <input type="button" value="Zapisz podpisany XML" onclick="$('btnZapiszSignedXml').click();" />
-    <input type="button" value="CSV" onclick="$('btnCsv').click();" />
-    <input type="button" value="PDF" onclick="$('btnWygeneruj').click();" />
-    <input type="button" value="Podgląd" onclick="$('btnPodglad').click();" />
+    <input type="button" value="Sprawdź" onclick="packToSend(); $('btnSprawdz').click();" />
+    <input type="button" value="Zapisz XML" onclick="packToSend(); $('btnZapiszXml').click();" />
+    <input type="button" value="Zapisz podpisany XML" onclick="packToSend(); $('btnZapiszSignedXml').click();" />
+    <input type="button" value="CSV" onclick="packToSend(); $('btnCsv').click();" />
+    <input type="button" value="PDF" onclick="packToSend(); $('btnWygeneruj').click();" />
+    <input type="button" value="Podgląd" onclick="packToSend(); $('btnPodglad').click();" />
     <% if (CALSANIXSession.ShowKSI) { %>
     <input type="button" value="Eksport KSI" onclick="InvokeMethod('ZapiszKSI'); doPost();" />
     <a href="Pages/KSIPomoc.aspx" target="_blank">Pomoc KSI</a>
@@ -88,6 +88,7 @@
   <asp:UpdateProgress ID="UpdateProgress1" runat="server" AssociatedUpdatePanelID="UpdatePanel1">
     <ProgressTemplate>Proszę czekać...</ProgressTemplate>
   </asp:UpdateProgress>
+  <div id="infoWin" style="display: none; background: #ffe; border: 1px solid #cc9; padding: 4px;"></div>
   <div id="formBody"><asp:Literal ID="OffFormXml" runat="server" EnableViewState="false" /></div>
   <div id="contextHelp"></div>
   <csh:HelpControl ID="objHelpControl" runat="server" />

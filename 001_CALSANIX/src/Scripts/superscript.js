@@ -16,8 +16,8 @@ function RegisterToSend(c) {
     if (v != null) toSend[c.name || c.id] = v;
 }
 
-// Sends the queued values in hfPostBackData alone: their controls are disabled, so not posted twice.
-function doPost() {
+// Puts the queued values in hfPostBackData alone: their controls are disabled, so not posted twice.
+function packToSend() {
     var parts = [];
     for (var k in toSend) {
         parts.push(encodeURIComponent(k) + '=' + encodeURIComponent(toSend[k]));
@@ -25,8 +25,23 @@ function doPost() {
         for (var i = 0; i < named.length; i++) named[i].disabled = true;
     }
     $('hfPostBackData').value = parts.join('&');
+}
+
+function doPost() {
+    packToSend();
     __doPostBack('txtAdd', '');
 }
+
+// After each page load: the check's result in the info window, the focus on the first error's control.
+function showInfoWin() {
+    var list = $('hfErrorList').value, html = '';
+    if ($('hfBladObjekt').value == 'OK') html = 'Wniosek nie zawiera błędów. Suma kontrolna: ' + $('hfSumaKontrolna').value;
+    else if (list != '' && list != 'OK') html = 'Błędy we wniosku:<br/>' + list + '<br/>' + $('hfBlad').value;
+    $('infoWin').innerHTML = html;
+    $('infoWin').style.display = html == '' ? 'none' : '';
+    setFocus($('hfBladObjekt').value);
+}
+window.addEventListener('load', showInfoWin);
 
 // Calls an engine method marked ClientVisibleMethod; the document is its first argument.
 function InvokeMethod(name) {
