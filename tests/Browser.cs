@@ -235,9 +235,11 @@ public class Browser
     }
 
     public byte[] LastBody;
+    public WebHeaderCollection LastHeaders;
 
     string Read(HttpWebResponse response)
     {
+        LastHeaders = response.Headers;
         using (var ms = new MemoryStream())
         {
             response.GetResponseStream().CopyTo(ms);

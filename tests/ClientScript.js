@@ -37,6 +37,25 @@ const puppeteer = require('puppeteer-core');
   seen.clean = await info();
   await click('Harmonogram realizacji projektu');
   seen.ticked = await page.$$eval('input.Okres', b => b.filter(x => x.checked).length);
+  // a price of 12 is saved as it is; opened again, the fix question's TAK writes it as 12.00
+  await click('Szczegółowy budżet projektu');
+  await type('Cena jednostkowa', '12');
+  await click('Zapisz XML');
+  const zip = await page.evaluate(async () => Array.from(new Uint8Array(await (await fetch(document.querySelector('#PanelInfo a[href$=zip_pokl]').href)).arrayBuffer())));
+  const file = require('os').tmpdir() + '/wniosek-' + process.pid + '.zip_pokl';
+  require('fs').writeFileSync(file, Buffer.from(zip));
+  // answered at once after opening (a multipart post) and from the section that shows the price
+  for (const where of ['opened', 'budget']) {
+    await click('Otwórz');
+    await (await page.$('input[type=file]')).uploadFile(file);
+    await nav(() => page.click('#btnWyslij'));
+    if (where == 'budget') await click('Szczegółowy budżet projektu');
+    seen['question_' + where] = await page.$eval('#PanelInfo', e => e.innerText);
+    await click('TAK');
+    seen['after_' + where] = await page.$eval('#PanelInfo', e => e.innerText).catch(() => '');
+    if (where == 'opened') await click('Szczegółowy budżet projektu');
+    seen['fixed_' + where] = await page.$eval('[id="' + await idOf('Cena jednostkowa') + '"]', e => e.value);
+  }
   console.log(JSON.stringify(seen));
   await browser.close();
 })();

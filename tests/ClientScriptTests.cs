@@ -8,7 +8,7 @@ using NUnit.Framework;
 public class ClientScriptTests
 {
     [Test]
-    public void ThePageShowsTheChecksResultAndEveryButtonPostsWhatWasEdited()
+    public void ThePageShowsTheChecksResultEveryButtonPostsWhatWasEditedAndTheFixQuestionIsAnswered()
     {
         var start = new ProcessStartInfo("node", "\"" + Path.Combine(TestContext.CurrentContext.TestDirectory, "../ClientScript.js") + "\" " + Web.Server.RootUrl)
         {
@@ -27,5 +27,11 @@ public class ClientScriptTests
         Assert.IsTrue((bool)seen["question"], "the box ticked just before Zapisz XML is posted with it");
         StringAssert.IsMatch("^Wniosek nie zawiera błędów. Suma kontrolna: [0-9A-F]{32}$", (string)seen["clean"]);
         Assert.AreEqual(1, seen["ticked"], "a ticked period is posted by Sprawdź and stays");
+        foreach (string where in new[] { "opened", "budget" })
+        {
+            StringAssert.Contains("kwota w polu 'Cena jednostkowa': 12", (string)seen["question_" + where]);
+            StringAssert.DoesNotContain("Wykonać poprawki", (string)seen["after_" + where]);
+            Assert.AreEqual("12.00", seen["fixed_" + where], "TAK mends after the fields the page posts");
+        }
     }
 }

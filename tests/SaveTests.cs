@@ -74,17 +74,29 @@ public class SaveTests
         StringAssert.Contains("Szkolenia", text);
         StringAssert.Contains("Fundacja Żółw", text);
         StringAssert.Contains("Fundacja Żółw", PdfText(b.Download("DownloadManager.aspx")));
+
+        b.Post("divTableBeneficjent", "#Wniosek/Beneficjent/Nazwa=Fundacja Druga");
+        b.Click("btnWygeneruj");
+        byte[] second = b.Download("DownloadManager.aspx");
+        StringAssert.Contains("Fundacja Druga", PdfText(second), "the newer file of the same name");
+        StringAssert.EndsWith("size=" + second.Length, b.LastHeaders["Content-Disposition"]);
     }
 
     [Test]
     public void PodgladOpensThePrintViewOfTheApplication()
     {
-        var b = ValidationTests.FilledApplication();
+        var b = ValidationTests.FilledApplication("#Wniosek/Beneficjent/Wojewodztwo=14",
+            "#Wniosek/HarmonogramRealizacjiProjektu/Harmonogram/EtapHarmonogramu[3]/Etap/Rok[2]/Okres[3]=checked");
         b.Click("btnPodglad");
         StringAssert.Contains("window.open('Podglad.aspx');", b.Page);
         string html = b.Send("Podglad.aspx", null, null);
         StringAssert.Contains("<h2>Strona tytułowa</h2>", html);
         StringAssert.Contains("<td>Szkolenia</td>", html);
+        StringAssert.Contains("<td>mazowieckie</td>", html, "the dictionary's name");
+        StringAssert.Contains("<td>Miesiąc</td>", html, "the schedule as a table");
+        StringAssert.Contains(">X</td>", html);
+        StringAssert.DoesNotContain("checked", html);
+        StringAssert.DoesNotContain("<td>Zadanie  </td>", html, "the hidden template row left out");
     }
 
     [Test]

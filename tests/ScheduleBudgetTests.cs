@@ -104,11 +104,30 @@ public class ScheduleBudgetTests
         b.Press("Usuń etap");
         Assert.AreEqual(1, b.SavedXml().SelectNodes("//EtapHarmonogramu[@guid='1']/Etap").Count);
 
+        // a year or less rebuilds the schedule from the template: task 2's row is its own again
+        Assert.AreEqual(1, Dates(b, "01.03.2021", "31.12.2021").SelectNodes("//EtapHarmonogramu[@guid='" + guid + "']").Count);
+        b.Post("divTableHarmonogram");
+        b.Press("Dodaj etap", 1);
+        Assert.AreEqual(2, b.SavedXml().SelectNodes("//EtapHarmonogramu[@guid='" + guid + "']/Etap").Count);
+
         b.Post("divTableSzczegolowyBudzet");
         b.Press("Usuń zadanie", 1);
         doc = b.SavedXml();
         Assert.AreEqual(0, doc.SelectNodes("//*[@guid='" + guid + "']").Count);
         Assert.AreEqual(1, doc.SelectNodes("//BudzetProjektu/KategoriaWydatku/Kategoria[@guid]").Count);
+        Assert.AreEqual(1, doc.SelectNodes("//EtapHarmonogramu[@guid!='']").Count);
+    }
+
+    [Test]
+    public void ASaveCommandLaysOutTheBudgetsForThePeriodToo()
+    {
+        const string period = "#Wniosek/DaneProjektu/OkresRealizacjiProjektu/";
+        var b = new Browser();
+        b.Get("");
+        b.Command("divTableInformacjeOProjekcie", "DateZapiszXml", changes: new[] { period + "DataOd=01.03.2021", period + "DataDo=30.06.2023" });
+        XmlDocument doc = b.SavedXml();
+        CollectionAssert.AreEqual(new[] { "2021", "2022", "2023" }, Values(doc, "//BudzetProjektu/KategoriaWydatku/Kategoria[1]/Rok/@val"));
+        Assert.AreEqual(3, doc.SelectNodes("//SzczegolowyBudzetProjektu/Kategoria[5]/Rok").Count);
     }
 
     [Test]

@@ -22,9 +22,8 @@ public partial class DownloadManager : Page
         Response.Clear();
         Response.AddHeader("Content-Type", "binary/octet-stream");
         Response.AddHeader("Content-Length", file.FileSize.ToString());
-        // The size parameter carries the length of the name, not of the file content.
         Response.AddHeader("Content-Disposition", 
-            string.Format("attachment; filename={0}; size={1}", Server.UrlPathEncode(fileShowName), fileShowName.Length));
+            string.Format("attachment; filename={0}; size={1}", Server.UrlPathEncode(fileShowName), file.FileSize));
         Response.Flush();
         Response.BinaryWrite(file.GetContent());
         Response.Flush();

@@ -30,9 +30,14 @@ public class UsersFileRepository
 {
     public List<UsersFile> Files = new List<UsersFile>();
 
+    /// <summary>Adds the file, in the place of an earlier one of the same name.</summary>
     public void AddFile(UsersFile file)
     {
-        Files.Add(file);
+        int earlier = Files.FindIndex(f => f.FileName == file.FileName);
+        if (earlier < 0)
+            Files.Add(file);
+        else
+            Files[earlier] = file;
     }
 
     /// <summary>The files as links to DownloadManager.aspx, which sends them.</summary>

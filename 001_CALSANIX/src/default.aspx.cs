@@ -1095,7 +1095,7 @@ public class Generator : System.Web.UI.Page
         {
             if (Request.ContentType.ToLower().Contains("multipart"))
             {
-                myForm = Request.Form;
+                myForm = ProcessRequestBody(Request.Form["hfPostBackData"] ?? "", new NameValueCollection(Request.Form));
             }
             else
             {

@@ -43,11 +43,11 @@ function showInfoWin() {
 }
 window.addEventListener('load', showInfoWin);
 
-// Calls an engine method marked ClientVisibleMethod; the document is its first argument.
+// Calls an engine method marked ClientVisibleMethod, once the posted values are set; the document is its first argument.
 function InvokeMethod(name) {
     var args = '';
     for (var i = 1; i < arguments.length; i++) args += arguments[i] + '#';
-    toSend['@@' + name] = args;
+    toSend['@' + name] = args;
 }
 
 function setFocus(id) { var c = $(id); if (c) c.focus(); }

@@ -1,8 +1,10 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- The print view: the application as HTML, one table a section; htmldoc makes the PDF of it. -->
+<!-- The print view: the application as HTML, one table a section, the schedule and the budgets laid out as on
+     the page; htmldoc makes the PDF of it. -->
 <xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform">
   <xsl:output method="html" encoding="utf-8" />
   <xsl:param name="CommonResourcePath" select="''" />
+  <xsl:variable name="Slowniki" select="document('Slowniki.xml')/Slowniki" />
   <xsl:template match="/Dokumenty">
     <html>
       <head>
@@ -14,16 +16,50 @@
         <p>Wersja <xsl:value-of select="Wniosek/NumerWersji/@val" />, suma kontrolna <xsl:value-of select="Wniosek/SumaKontrolna/@val" /></p>
         <xsl:for-each select="Wniosek/*[@div]">
           <h2><xsl:value-of select="@desc" /></h2>
+          <xsl:variable name="rows" select="(Harmonogram/EtapHarmonogramu[not(@break='1')]/Etap|Kategoria|KategoriaWydatku/Kategoria)[not(@break='1')]" />
+          <xsl:if test="$rows">
+            <table border="1" cellpadding="2">
+              <xsl:for-each select="$rows">
+                <xsl:variable name="header" select="not(ancestor-or-self::*/@guid)" />
+                <tr>
+                  <td><xsl:if test="not($header)"><xsl:value-of select="concat(@desc, ' ', @num, ' ')" /></xsl:if>
+                    <xsl:value-of select="@val" /><xsl:if test="not(@val) and $header"><xsl:value-of select="@desc" /></xsl:if></td>
+                  <xsl:if test="$header and self::Kategoria"><td /></xsl:if>
+                  <xsl:for-each select="*">
+                    <td>
+                      <table><tr>
+                        <xsl:for-each select="descendant-or-self::*[@val and not(@break='1')]">
+                          <td><xsl:if test="self::Okres"><xsl:attribute name="width">16</xsl:attribute></xsl:if>
+                            <xsl:if test="@desc and not($header)"><xsl:value-of select="@desc" />: </xsl:if>
+                            <xsl:apply-templates select="." /></td>
+                        </xsl:for-each>
+                      </tr></table>
+                    </td>
+                  </xsl:for-each>
+                </tr>
+              </xsl:for-each>
+            </table>
+          </xsl:if>
           <table border="1" cellpadding="3" width="100%">
-            <xsl:for-each select=".//*[@val and not(@break='1')]">
+            <xsl:for-each select=".//*[@val and not(@break='1') and not(ancestor::Harmonogram or ancestor::SzczegolowyBudzetProjektu or ancestor::KategoriaWydatku)]">
               <tr>
                 <td width="40%"><xsl:value-of select="@desc" /><xsl:if test="not(@desc)"><xsl:value-of select="local-name()" /></xsl:if></td>
-                <td><xsl:value-of select="@val" /></td>
+                <td><xsl:apply-templates select="." /></td>
               </tr>
             </xsl:for-each>
           </table>
         </xsl:for-each>
       </body>
     </html>
+  </xsl:template>
+  <!-- a value: a dictionary's item by its name, a ticked period as X, any other as it is -->
+  <xsl:template match="*">
+    <xsl:variable name="id" select="@val" />
+    <xsl:choose>
+      <xsl:when test="@slownik"><xsl:value-of select="$Slowniki/*[local-name()=current()/@slownik]/*[@id=$id]/@val" /></xsl:when>
+      <xsl:when test="@val='checked'">X</xsl:when>
+      <xsl:when test="@val='unchecked'" />
+      <xsl:otherwise><xsl:value-of select="@val" /></xsl:otherwise>
+    </xsl:choose>
   </xsl:template>
 </xsl:stylesheet>

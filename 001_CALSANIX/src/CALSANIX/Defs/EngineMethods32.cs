@@ -23,24 +23,16 @@ namespace CALSANIX.Defs
         const string DetailedBudget = "Wniosek/SzczegolowyBudzetProjektu/Kategoria";
         const string Budget = "Wniosek/BudzetProjektu/KategoriaWydatku/Kategoria";
 
-        /// <summary>Lays out the schedule's years for the period, then remembers the period.</summary>
+        /// <summary>Remembers the period and lays out the schedule's years and both budgets', with their headings.</summary>
         public override void GenerowanieBudzetowIHarmonogramu(XmlDocClass doc)
         {
             wyliczanieLatHarmonogramu(doc);
             DateTime from, to;
-            if (Period(doc, out from, out to))
-            {
-                doc.LastDataOd = from;
-                doc.LastDataDo = to;
-            }
-        }
-
-        /// <summary>Gives every row of both budgets one Rok a year of the period and writes the years into their header rows.</summary>
-        public override void uzupelnijNaglowikiLat_Budzet(XmlDocClass doc)
-        {
-            DateTime from, to;
             if (!Period(doc, out from, out to))
                 return;
+            doc.LastDataOd = from;
+            doc.LastDataDo = to;
+            // every row of both budgets gets one Rok a year of the period
             int years = to.Year - from.Year + 1;
             foreach (XmlElement row in doc.DocumentElement.SelectNodes(DetailedBudget + "|" + Budget))
             {
@@ -55,10 +47,19 @@ namespace CALSANIX.Defs
                     row.InsertAfter(year, row.SelectNodes("Rok")[i - 1]);
                 }
             }
+            uzupelnijNaglowikiLat_Budzet(doc);
+        }
+
+        /// <summary>Writes the years of the period into both budgets' header rows.</summary>
+        public override void uzupelnijNaglowikiLat_Budzet(XmlDocClass doc)
+        {
+            DateTime from, to;
+            if (!Period(doc, out from, out to))
+                return;
             foreach (XmlElement header in doc.DocumentElement.SelectNodes(DetailedBudget + "[@csvType='1']|" + Budget + "[1]"))
             {
                 XmlNodeList rok = header.SelectNodes("Rok");
-                for (int i = 0; i < years; i++)
+                for (int i = 0; i < rok.Count; i++)
                     ((XmlElement)rok[i]).SetAttribute("val", (from.Year + i).ToString());
             }
         }
@@ -83,11 +84,18 @@ namespace CALSANIX.Defs
             rows[0].ParentNode.InsertAfter(row, rows[rows.Count - 1]);
         }
 
-        /// <summary>Adds count rows at path, copied from its first (template) row.</summary>
+        /// <summary>
+        /// Adds count rows at path, copied from its first (template) row; a schedule row takes the
+        /// guid of a detailed budget's task that has no schedule row yet.
+        /// </summary>
         public override void DodajZadanie(string path, int count, XmlDocClass doc)
         {
             for (int i = 0; i < count; i++)
-                AppendRow(doc, path, NewRow(doc.DocumentElement.SelectSingleNode(path), CALSANIXGuid.CreateGuid()));
+            {
+                var task = path == Schedule ? (XmlElement)doc.DocumentElement.SelectSingleNode(
+                    DetailedBudget + "[@csvType='2' and @guid!='' and not(@guid=/Dokumenty/" + Schedule + "/@guid)]") : null;
+                AppendRow(doc, path, NewRow(doc.DocumentElement.SelectSingleNode(path), task != null ? task.GetAttribute("guid") : CALSANIXGuid.CreateGuid()));
+            }
         }
 
         public override void Row(XmlDocClass doc, string path, string count)

@@ -86,7 +86,8 @@ namespace CALSANIX.Engine
             if (!File.Exists(path))
                 return null;
             var xslt = new XslCompiledTransform();
-            xslt.Load(path);
+            // document() reads the engine's own files, such as the print view's dictionaries
+            xslt.Load(path, new XsltSettings(true, false), new XmlUrlResolver());
             return xslt;
         }
     }

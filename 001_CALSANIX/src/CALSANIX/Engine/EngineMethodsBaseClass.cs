@@ -153,18 +153,20 @@ namespace CALSANIX.Engine
             return fixes.Count > 0;
         }
 
-        /// <summary>Rewrites every malformed amount in the form 0.00 (as 0.00 when it is no number at all).</summary>
+        /// <summary>Rewrites every malformed amount in the form 0.00 (as 0.00 when it is no number at all); the question is not asked again.</summary>
         [ClientVisibleMethod]
         public virtual void Fix(XmlDocClass doc)
         {
             foreach (XmlElement amount in MalformedAmounts(doc).ToList())
                 SetAmount(amount, Amount(amount));
+            RemoveFixing(doc);
         }
 
-        /// <summary>Readies a document read from a file for editing: its engine, its dictionaries, its period.</summary>
+        /// <summary>Readies a document read from a file for editing: its engine, what it lacks of the template, its dictionaries, its period.</summary>
         public virtual void LoadXml(XmlDocClass doc, string oldVersion)
         {
             doc.CurrGen = CALSANIXSession.CurrentEngine;
+            Upgrade_UzupelnijKategorie(doc);
             doc.DodajSlowniki();
             DateTime from, to;
             if (Period(doc, out from, out to))
