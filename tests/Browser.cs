@@ -108,6 +108,13 @@ public class Browser
             .ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Success);
     }
 
+    /// <summary>What the button with this text queues through InvokeMethod: its engine methods, to run once the values are set.</summary>
+    public static string[] Invoked(string page, string button)
+    {
+        string onclick = HttpUtility.HtmlDecode(Regex.Match(page, "value=\"" + button + "\" onclick=\"([^\"]*)\"").Groups[1].Value);
+        return Regex.Matches(onclick, "InvokeMethod\\('(\\w+)'\\)").Cast<Match>().Select(m => "@" + m.Groups[1].Value + "=").ToArray();
+    }
+
     /// <summary>Clicks one of the page's buttons.</summary>
     public string Click(string button, params string[] changes)
     {

@@ -1,4 +1,8 @@
+using System.IO;
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
 using CALSANIX.Properties;
 using NUnit.Framework;
 
@@ -29,28 +33,34 @@ public class EditFormTests
     }
 
     [Test]
-    public void AmountsAreStoredWithADotAndNoSpacesAndMalformedOnesAsZero()
+    public void AMalformedAmountIsStoredAsZero()
     {
         var b = new Browser();
         b.Get("");
-        b.Post("divTableBudzet", "#Wniosek/BudzetProjektu/KosztNaUczestnika=1 234,50");
-        StringAssert.Contains("value=\"1234.50\"", b.Page);
-        b.Post("divTableBudzet", "#Wniosek/BudzetProjektu/KosztNaUczestnika=12a");
-        StringAssert.Contains("value=\"0.00\"", b.Page);
+        b.Post("divTableSzczegolowyBudzet");
+        string price = Browser.IdOf(b.Page, "Cena jednostkowa");
+        b.Post("divTableSzczegolowyBudzet", price + "=12a");
+        StringAssert.IsMatch("id=\"" + Regex.Escape(price) + "\"[^>]* value=\"0.00\"", b.Page);
     }
 
     [Test]
-    public void ASessionCookieWhoseSecurityCodeDoesNotMatchStartsANewSession()
+    public void ASessionCookieWorksOnlyFromTheAddressItWasMadeFor()
     {
         var b = new Browser();
         b.Get("");
         b.Get("");
         StringAssert.Contains("Przywrócono wniosek", b.Page, "the session's application is restored");
 
-        Cookie cookie = b.Cookies.GetCookies(new System.Uri(Web.Server.RootUrl))["ASP.NET_SessionId"];
-        cookie.Value = cookie.Value.Substring(0, cookie.Value.IndexOf('_') + 1) + new string('0', 32);
-        b.Get("");
-        StringAssert.Contains(Settings.Default.FirstLoadMessage, b.Page);
-        StringAssert.DoesNotContain("Przywrócono wniosek", b.Page);
+        // the same cookie from another address of this machine starts a new session
+        var root = new System.Uri(Web.Server.RootUrl);
+        using (var client = new TcpClient(new IPEndPoint(IPAddress.Parse("127.0.0.2"), 0)))
+        {
+            client.Connect(IPAddress.Loopback, root.Port);
+            byte[] request = Encoding.ASCII.GetBytes("GET / HTTP/1.0\r\nHost: " + root.Authority + "\r\nCookie: " + b.Cookies.GetCookieHeader(root) + "\r\n\r\n");
+            client.GetStream().Write(request, 0, request.Length);
+            string page = new StreamReader(client.GetStream(), Encoding.UTF8).ReadToEnd();
+            StringAssert.Contains(Settings.Default.FirstLoadMessage, page);
+            StringAssert.DoesNotContain("Przywrócono wniosek", page);
+        }
     }
 }

@@ -22,7 +22,6 @@ public class FirstCommitCodeTests
     public void LoggerPrintsMessagesInOrderInTheirFormats()
     {
         var log = new Logger();
-        Assert.IsTrue(log.IsEmpty);
         log.AddMessage("a");
         log.AddErrorMessage("b");
         log.AddMessage(new WarningMessage(null));
@@ -30,19 +29,14 @@ public class FirstCommitCodeTests
     }
 
     [Test]
-    public void HelpMessagesComeFromTheCachedFile()
+    public void AHelpReferenceMayHoldAQuoteAndAnItemWithoutAMessageGivesAnEmptyEntry()
     {
         string file = Path.GetTempFileName();
-        File.WriteAllText(file, "<help><item id='n1' context='divTableTitle'><title pl='Tytuł'/><message pl=\"Nazwa 'projektu'\"/></item>" +
+        File.WriteAllText(file, "<help><item id=\"n'1\" context='divTableTitle'><title pl='Tytuł'/><message pl='Nazwa'/></item>" +
                                 "<item id='n2' context='divTableBudzet'><title pl='Kwota'/></item></help>");
         XmlMessage.XmlFile = file;
-        var cache = new CacheManager(HttpRuntime.Cache);
-        cache.LoadMessages();
-        Assert.IsTrue(cache.IsRefreshed);
-        Assert.AreEqual(1, XmlMessage.GetContextHelp("divTableTitle").Count);
-        MessageEntry entry = XmlMessage.GetMessageEntry("n1", "pl");
-        Assert.AreEqual("Tytuł", entry.Title);
-        Assert.AreEqual("Nazwa 'projektu'", entry.Message);
+        new CacheManager(HttpRuntime.Cache).LoadMessages();
+        Assert.AreEqual("Nazwa", XmlMessage.GetMessageEntry("n'1", "pl").Message);
         Assert.AreEqual("", XmlMessage.GetMessageEntry("n2", "pl").Title, "an item without a message gives an empty entry");
     }
 

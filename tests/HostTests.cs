@@ -1,6 +1,8 @@
+using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
-using CALSANIX.CassiniHost;
+using System.Threading;
 using NUnit.Framework;
 
 public class HostTests
@@ -9,18 +11,30 @@ public class HostTests
     public void TheHostServesTheFormAsAnOfflinePublication()
     {
         int port = Web.FreePort();
-        Cassini.Server server = Program.StartServer(port, Web.CopyOfWebRoot());
+        string exe = Path.Combine(TestContext.CurrentContext.TestDirectory, "../../002_CassiniHost/bin/Debug/net48/CassiniHost.exe");
+        var host = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + Web.CopyOfWebRoot() + "\"") { UseShellExecute = false });
         try
         {
-            Assert.AreEqual(AppStateeEnum.Inited, Program.State);
-            Assert.AreEqual("http://127.0.0.1:" + port + "/", server.RootUrl);
-            string page = new WebClient().DownloadString(server.RootUrl);
+            string page = null;
+            for (int i = 0; page == null && i < 120 && !host.HasExited; i++)
+            {
+                try
+                {
+                    page = new WebClient().DownloadString("http://127.0.0.1:" + port + "/");
+                }
+                catch (WebException)
+                {
+                    Thread.Sleep(500);
+                }
+            }
+            Assert.IsNotNull(page, "the host answers on its port");
             StringAssert.Contains("<div id=\"divTableTitle\" class=\"section\">", page);
             StringAssert.Contains("wersja publikacji: &nbsp;3.2", page);
         }
         finally
         {
-            server.Stop();
+            if (!host.HasExited)
+                host.Kill();
         }
     }
 }

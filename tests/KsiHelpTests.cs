@@ -14,7 +14,7 @@ public class KsiHelpTests
         b.Post("divTableKSIFormat");
         StringAssert.IsMatch("<label for=\"[^\"]*\"[^>]*>NIP </label><input [^>]*value=\"526-025-09-95\"", b.Page);
 
-        b.Post("divTableKSIFormat", "@@ZapiszKSI=");
+        b.Post("divTableKSIFormat", Browser.Invoked(b.Page, "Eksport KSI"));
         Assert.AreEqual("wniosek_ksi.xml", Browser.DownloadLink(b.Page));
         var ksi = new XmlDocument();
         ksi.LoadXml(Encoding.UTF8.GetString(b.Download("wniosek_ksi.xml")));
@@ -68,7 +68,8 @@ public class KsiHelpTests
         StringAssert.Contains("id=\"NDW_LinkButton\"", b.Page);
         StringAssert.DoesNotContain("id=\"NDWBack_LinkButton\"", b.Page);
         b.Submit(b.Page, "NDW_LinkButton", "divTableTitle", "", null);
-        StringAssert.Contains("id=\"NDWBack_LinkButton\"", b.Page);
+        b.Post("divTableTitle");
+        StringAssert.Contains("id=\"NDWBack_LinkButton\"", b.Page, "the session stays in NDW");
         StringAssert.DoesNotContain("id=\"NDW_LinkButton\"", b.Page);
         b.Submit(b.Page, "NDWBack_LinkButton", "divTableTitle", "", null);
         StringAssert.Contains("id=\"NDW_LinkButton\"", b.Page);

@@ -58,6 +58,10 @@ public class ValidationTests
         StringAssert.Contains("Nieprawidłowy numer NIP.", Browser.Hidden(b.Page, "hfBlad"));
         Assert.AreEqual("divTableBeneficjent", Browser.Hidden(b.Page, "hfActiveDiv"));
 
+        // nine digits, a letter (whose weighted sum would match), a weighted sum of 10 mod 11 (which matches no digit)
+        foreach (string nip in new[] { "526025099", "52602509b6", "0200000000" })
+            Assert.AreEqual("NIP<br/>", Browser.Hidden(FilledApplication("#Wniosek/Beneficjent/NIP=" + nip).Page, "hfErrorList"), nip);
+
         b = FilledApplication("#Wniosek/Beneficjent/NIP=5260250994", "#Wniosek/Beneficjent/PolskiNip=N");
         Assert.AreEqual("OK", Browser.Hidden(b.Page, "hfErrorList"), "a foreign tax number is not checked");
 
@@ -100,16 +104,6 @@ public class ValidationTests
     }
 
     [Test]
-    public void NipNeedsTenDigitsWhoseWeightedSumMatchesTheLast()
-    {
-        Assert.IsTrue(Weryfikacja.NIP("5260250995"));
-        Assert.IsFalse(Weryfikacja.NIP("5260250994"));
-        Assert.IsFalse(Weryfikacja.NIP("526025099"));
-        Assert.IsFalse(Weryfikacja.NIP("52602509a5"));
-        Assert.IsFalse(Weryfikacja.NIP("1000000040"), "a weighted sum of 10 mod 11 matches no digit");
-    }
-
-    [Test]
     public void WithSchemasOnAValueTheSchemaForbidsIsReported()
     {
         string root = Web.CopyOfWebRoot("key=\"UseSchemas\" value=\"false\"", "key=\"UseSchemas\" value=\"true\"");
@@ -122,7 +116,7 @@ public class ValidationTests
             b.Post("divTableTitle", "#Wniosek/Beneficjent/NIP=526-025-09-95");
             Assert.AreEqual("", Browser.Info(b.Page));
             b.Post("divTableTitle", "#Wniosek/Beneficjent/NIP=52a");
-            StringAssert.Contains("'val'", Browser.Info(b.Page));
+            StringAssert.Contains("The 'val' attribute is invalid - The value '52a' is invalid according to its datatype 'String' - The Pattern constraint failed.", Browser.Info(b.Page));
         }
         finally
         {
