@@ -21,6 +21,7 @@ public class EditFormTests
         b.Post("divTableBeneficjent", title + "=Mój projekt");
         StringAssert.Contains("<div id=\"divTableBeneficjent\" class=\"section\">", b.Page);
         StringAssert.Contains("Województwo", b.Page);
+        StringAssert.DoesNotContain("nieaktualnego", b.Page, "no choice yet is a valid one");
         StringAssert.DoesNotContain(Settings.Default.FirstLoadMessage, b.Page);
 
         b.Post("divTableTitle");

@@ -97,6 +97,8 @@ public class SaveTests
         StringAssert.Contains(">X</td>", html);
         StringAssert.DoesNotContain("checked", html);
         StringAssert.DoesNotContain("<td>Zadanie  </td>", html, "the hidden template row left out");
+        StringAssert.DoesNotContain(">IV</td>", html, "nor the column new years are copied from, its quarters I-IV");
+        StringAssert.IsMatch("<td>Zadanie / etap</td>\\s*</tr>", html, "nor a cell with nothing to draw");
     }
 
     [Test]

@@ -40,8 +40,8 @@ public class ScheduleBudgetTests
         Assert.AreEqual(3, doc.SelectNodes("//SzczegolowyBudzetProjektu/Kategoria[5]/Rok").Count, "a cost position a year");
 
         b.Post("divTableHarmonogram");
-        StringAssert.Contains("<span class=\"Rok\">2021/2022</span>", b.Page);
-        Assert.AreEqual(4 + 12 + 4 + 2, Browser.Periods(b.Page).Count, "the task's periods as boxes, the hidden template row left out");
+        StringAssert.Contains("<td>Rok</td><td><span class=\"Rok\">2021/2022</span>", b.Page, "from the name straight to the first year");
+        Assert.AreEqual(12 + 4 + 2, Browser.Periods(b.Page).Count, "the task's periods as boxes, neither the hidden template row nor the column new years are copied from");
         StringAssert.DoesNotContain("value=\"unchecked\"", b.Page);
 
         doc = Dates(b, "01.03.2021", "30.09.2022");
@@ -138,10 +138,10 @@ public class ScheduleBudgetTests
         Dates(b, "01.03.2021", "30.06.2023");
         b.Post("divTableHarmonogram");
         string[] boxes = Browser.Periods(b.Page).Keys.ToArray();
-        b.Post("divTableBeneficjent", boxes[4] + "=checked", boxes[6] + "=checked");
+        b.Post("divTableBeneficjent", boxes[0] + "=checked", boxes[12] + "=checked");
         b.Post("divTableHarmonogram");
-        CollectionAssert.AreEqual(new[] { boxes[4], boxes[6] }, Browser.Periods(b.Page).Where(p => p.Value).Select(p => p.Key));
-        Assert.AreEqual(2, b.SavedXml().SelectNodes("//EtapHarmonogramu[@guid='1']/Etap/Rok[2]/Okres[@val='checked']").Count);
+        CollectionAssert.AreEqual(new[] { boxes[0], boxes[12] }, Browser.Periods(b.Page).Where(p => p.Value).Select(p => p.Key));
+        Assert.AreEqual(2, b.SavedXml().SelectNodes("//EtapHarmonogramu[@guid='1']/Etap/Rok[position()>1]/Okres[1][@val='checked']").Count, "month 3 of 2021 and quarter I of 2022");
 
         b.Post("divTableSzczegolowyBudzet");
         b.Press("Przelicz", 0, Browser.IdOf(b.Page, "Ilość") + "=3", Browser.IdOf(b.Page, "Cena jednostkowa") + "=1 000,50",

@@ -198,7 +198,8 @@ public static partial class Transform {
     /// <summary>
     /// The schedule's Etap rows and both budgets' Kategoria rows as a table: a Rok (or other child)
     /// a cell holding its values in document order, a header row (one of no task) as text, with
-    /// the commands of a task, a phase and a section. Rows and values whose break is 1 are not drawn.
+    /// the commands of a task, a phase and a section. Rows and values whose break is 1, values whose break is 3
+    /// (the template year every new Rok is copied from) and cells left empty are not drawn.
     /// </summary>
     static void Table(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Xml.Xsl.CompiledQuery.Script1 script, System.Xml.XPath.XPathNavigator section) {
         System.Xml.Xsl.Runtime.XmlQueryOutput output = p.Output;
@@ -260,16 +261,22 @@ public static partial class Transform {
                 if (row.NodeType != System.Xml.XPath.XPathNodeType.Element) {
                     continue;
                 }
-                output.WriteStartElementUnchecked("td");
-                output.StartElementContentUnchecked();
+                bool cell = false;
                 System.Xml.XPath.XPathNodeIterator values = row.SelectDescendants(System.Xml.XPath.XPathNodeType.Element, true);
                 while (values.MoveNext()) {
                     System.Xml.XPath.XPathNavigator value = values.Current;
-                    if (value.MoveToAttribute(p.GetAtomizedName(7), p.GetAtomizedName(1)) && value.MoveToParent() && !string.Equals(a(p, value, 8), "1")) {
+                    if (value.MoveToAttribute(p.GetAtomizedName(7), p.GetAtomizedName(1)) && value.MoveToParent() && !string.Equals(a(p, value, 8), "1") && !string.Equals(a(p, value, 8), "3")) {
+                        if (!cell) {
+                            output.WriteStartElementUnchecked("td");
+                            output.StartElementContentUnchecked();
+                            cell = true;
+                        }
                         Control(p, script, value, a(p, value, 5).Length != 0, header);
                     }
                 }
-                output.WriteEndElementUnchecked("td");
+                if (cell) {
+                    output.WriteEndElementUnchecked("td");
+                }
             }
             output.WriteEndElementUnchecked("tr");
         }

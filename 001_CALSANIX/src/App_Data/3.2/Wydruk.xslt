@@ -25,10 +25,10 @@
                   <td><xsl:if test="not($header)"><xsl:value-of select="concat(@desc, ' ', @num, ' ')" /></xsl:if>
                     <xsl:value-of select="@val" /><xsl:if test="not(@val) and $header"><xsl:value-of select="@desc" /></xsl:if></td>
                   <xsl:if test="$header and self::Kategoria"><td /></xsl:if>
-                  <xsl:for-each select="*">
+                  <xsl:for-each select="*[descendant-or-self::*[@val and not(@break='1' or @break='3')]]">
                     <td>
                       <table><tr>
-                        <xsl:for-each select="descendant-or-self::*[@val and not(@break='1')]">
+                        <xsl:for-each select="descendant-or-self::*[@val and not(@break='1' or @break='3')]">
                           <td><xsl:if test="self::Okres"><xsl:attribute name="width">16</xsl:attribute></xsl:if>
                             <xsl:if test="@desc and not($header)"><xsl:value-of select="@desc" />: </xsl:if>
                             <xsl:apply-templates select="." /></td>
