@@ -24,7 +24,7 @@ public class Web
     /// A copy of the web root for a second server: two applications on one folder would share
     /// ASP.NET's compilation folder, and the one stopped first would take it away.
     /// </summary>
-    public static string CopyOfWebRoot(string configFrom = "</appSettings>", string configTo = "</appSettings>")
+    public static string CopyOfWebRoot()
     {
         string source = WebRoot;
         string root = Path.Combine(Path.GetTempPath(), "calsanix-" + Guid.NewGuid().ToString("N"));
@@ -32,9 +32,26 @@ public class Web
             Directory.CreateDirectory(dir.Replace(source, root));
         foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
             File.Copy(file, file.Replace(source, root));
-        string config = Path.Combine(root, "web.config");
-        File.WriteAllText(config, File.ReadAllText(config).Replace(configFrom, configTo));
         return root;
+    }
+
+    /// <summary>A browser, on the first page, of a second server on a copy of the web root that change alters.</summary>
+    public static void OnACopy(Action<string> change, Action<Browser> use)
+    {
+        string root = CopyOfWebRoot();
+        change(root);
+        var server = new Cassini.Server(FreePort(), "/", root);
+        server.Start();
+        try
+        {
+            var b = new Browser { Root = server.RootUrl };
+            b.Get("");
+            use(b);
+        }
+        finally
+        {
+            server.Stop();
+        }
     }
 
     public static int FreePort()

@@ -48,6 +48,16 @@ public class ValidationTests
         b.Post("divTableTitle", "#Wniosek/StronaTytulowa/TytulProjektu=Inny tytuł");
         b.Click("btnSprawdz");
         Assert.AreNotEqual(sum, Browser.Hidden(b.Page, "hfSumaKontrolna"), "the sum follows the values");
+
+        // a rule that adds up the values of a cost row's year, stored with a dot, and compares them to its Łącznie
+        Web.OnACopy(root => File.WriteAllText(Path.Combine(root, "App_Data/3.2/Walidacje.xml"), File.ReadAllText(Path.Combine(root, "App_Data/3.2/Walidacje.xml"))
+            .Replace("</Walidacje>", "<wal parent='Wniosek/SzczegolowyBudzetProjektu/Kategoria/Rok' part1='*' part2='Lacznie' val='' id='rok' field='Lacznie' war='suma' " +
+                                     "alertBledu='' alertPoprawnosci='' opisPola='Łącznie' inDiv='divTableSzczegolowyBudzet' /></Walidacje>")), c =>
+        {
+            c.Post("divTableTitle", Filled);
+            c.Click("btnSprawdz");
+            Assert.AreEqual("OK", Browser.Hidden(c.Page, "hfErrorList"));
+        });
     }
 
     [Test]
@@ -106,21 +116,13 @@ public class ValidationTests
     [Test]
     public void WithSchemasOnAValueTheSchemaForbidsIsReported()
     {
-        string root = Web.CopyOfWebRoot("key=\"UseSchemas\" value=\"false\"", "key=\"UseSchemas\" value=\"true\"");
-        var server = new Cassini.Server(Web.FreePort(), "/", root);
-        server.Start();
-        try
+        string config = "key=\"UseSchemas\" value=\"false\"";
+        Web.OnACopy(root => File.WriteAllText(Path.Combine(root, "web.config"), File.ReadAllText(Path.Combine(root, "web.config")).Replace(config, config.Replace("false", "true"))), b =>
         {
-            var b = new Browser { Root = server.RootUrl };
-            b.Get("");
             b.Post("divTableTitle", "#Wniosek/Beneficjent/NIP=526-025-09-95");
             Assert.AreEqual("", Browser.Info(b.Page));
             b.Post("divTableTitle", "#Wniosek/Beneficjent/NIP=52a");
             StringAssert.Contains("The 'val' attribute is invalid - The value '52a' is invalid according to its datatype 'String' - The Pattern constraint failed.", Browser.Info(b.Page));
-        }
-        finally
-        {
-            server.Stop();
-        }
+        });
     }
 }

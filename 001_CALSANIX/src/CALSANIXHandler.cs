@@ -57,8 +57,7 @@ public class PobierzPDF : Page
         // The checksum is updated before the transform, so it appears in the rendered output.
         CALSANIXSession.CurrentEngine.Methods.UpdateCheckSum(docToRender);
         
-        // upd and src hold CRLF turned into a break entity, but the transform below uses
-        // docToRender.
+        // upd and src hold CRLF turned into a break entity, and the transform below uses src.
         var upd = docToRender.OuterXml.Replace("&#xD;&#xA;", "&lt;br&gt;"); //windows nl
 
         var arglist = CALSANIXSession.CurrentEngine.Methods.GetDefaultArgumentList();
@@ -68,7 +67,7 @@ public class PobierzPDF : Page
         var sb = new StringBuilder();
         using (TextWriter tw = new StringWriter(sb))
         {
-            t.Transform(docToRender, arglist, tw);
+            t.Transform(src, arglist, tw);
             tw.Close();
         }
         string PDFsource = sb.ToString();

@@ -27,5 +27,6 @@ public partial class DownloadManager : Page
         Response.Flush();
         Response.BinaryWrite(file.GetContent());
         Response.Flush();
+        Response.End();
     }
 }

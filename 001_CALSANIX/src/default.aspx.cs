@@ -267,7 +267,7 @@ public class Generator : System.Web.UI.Page
         CALSANIX.CALSANIXDebug.LogFile.Append("CALSANIX Page_Load");
         ContextHelpInit();
 
-        if (Request["__CALLBACKPARAM"] != null && Request["__CALLBACKPARAM"].ToString().Substring(0, 3) != "Help")
+        if (Request["__CALLBACKPARAM"] != null && !Request["__CALLBACKPARAM"].ToString().StartsWith("Help"))
         {
             return;
         }
@@ -424,7 +424,7 @@ public class Generator : System.Web.UI.Page
                                 ((XmlElement)xn1).SetAttribute("guid", guid);
                             }
                             if (((XmlElement)xn1).GetAttribute("break") != "3") ((XmlElement)xn1).SetAttribute("break", "0");
-                            else if (((XmlElement)xn1).GetAttribute("break") != "2") ((XmlElement)xn1).SetAttribute("break", "1");
+                            else if (((XmlElement)xn1).GetAttribute("break") != "3") ((XmlElement)xn1).SetAttribute("break", "1");
 
                             if (xn1.ChildNodes != null)
                             {
@@ -548,7 +548,7 @@ public class Generator : System.Web.UI.Page
                                             {
                                                 ((XmlElement)childChildXn1).SetAttribute("val", "0");
                                             }
-                                            if (double.TryParse(value.Replace('.', ','), out d))
+                                            else if (double.TryParse(value.Replace('.', ','), out d))
                                             {
                                                 ((XmlElement)childChildXn1).SetAttribute("val", "0.00");
                                             }
@@ -1298,7 +1298,7 @@ public class Generator : System.Web.UI.Page
                         {
                             string nodes = GetNodeAttribute(node, "nodes1");
                             string val = (string)xmlDoc.SelectSingleNode("Dokumenty/" + nodes + "/@val").Value;
-                            Regex regex = new Regex(@"^\d\d[\.|-]\d\d[\.|-][19|20]\d\d");
+                            Regex regex = new Regex(@"^\d\d[\.|-]\d\d[\.|-](19|20)\d\d");
                             if (!regex.IsMatch(val))
                             {
                                 XmlElement err = xmlDoc.CreateElement("Blad");
@@ -1471,7 +1471,7 @@ public class Generator : System.Web.UI.Page
                             double digInArr = 0;
                             foreach (var digit in arr)
                             {
-                                digInArr += Convert.ToDouble(digit);
+                                digInArr += Convert.ToDouble(((string)digit).Replace('.', ','));
                             }
 
                             nodes = Convert.ToString(digInArr);
@@ -1533,7 +1533,7 @@ public class Generator : System.Web.UI.Page
                             double digInArr = 0;
                             foreach (var digit in arr)
                             {
-                                digInArr += Convert.ToDouble(digit);
+                                digInArr += Convert.ToDouble(((string)digit).Replace('.', ','));
                             }
                             nodes = digInArr.ToString();
 
@@ -1545,7 +1545,7 @@ public class Generator : System.Web.UI.Page
 
                         if (!string.IsNullOrEmpty(nodes))
                         {
-                            finalV += Convert.ToDouble(nodes);
+                            finalV += Convert.ToDouble(nodes.Replace('.', ','));
                         }
                     }
                 }
@@ -1663,7 +1663,6 @@ public class Generator : System.Web.UI.Page
     public void RegisterDownloadUrl(string src)
     {
         ShowDownloadLink = true;
-        downloadUrl = src;
         if (InvalidRequest)
         {
             string lastext = Path.GetExtension(src);
@@ -1672,6 +1671,7 @@ public class Generator : System.Web.UI.Page
                 src = CALSANIXSession.lastsentfilename;
             CALSANIXSession.lastsentfilename = src;
         }
+        downloadUrl = src;
     }
 
     protected void btnWygeneruj_Click(object sender, EventArgs e)
@@ -1849,7 +1849,7 @@ public class Generator : System.Web.UI.Page
                             string filename = System.IO.Path.GetFileName(theEntry.Name);
                             if (filename.ToLower().EndsWith(CALSANIXUrlHandler.XmlExt))
                             {
-                                using (StreamReader reader = new StreamReader(s))
+                                using (StreamReader reader = new StreamReader(s, Encoding.UTF8, true, 1024, true))
                                 {
                                     string val = reader.ReadToEnd();
                                     try
@@ -1947,8 +1947,14 @@ public class Generator : System.Web.UI.Page
                     {
                         while (loaded)
                         {
+                            string versionBeforeUpgrade = doc.WersjaWnioskuVal;
                             UpgradeXml(false);
                             doc = _xmlDoc;
+                            if (doc.WersjaWnioskuVal == versionBeforeUpgrade)
+                            {
+                                CALSANIXSession.CurrentEngine = CALSANIXApp.Instance.DefaultGenerator;
+                                throw new InvalidDataException("Nie można uaktualnić wniosku z wersji " + versionBeforeUpgrade);
+                            }
                             localGenerator = CALSANIXApp.Instance.Generators[doc.WersjaWnioskuVal];
 
                             if (localGenerator.PotrzebnyUpgrade != string.Empty ||
@@ -2239,7 +2245,7 @@ public class Generator : System.Web.UI.Page
         StringBuilder strRet = new StringBuilder(); // write directly to stringbuffer
         using (StringWriter strw = new StringWriter(strRet))
         {
-            xslt.Transform(pdfDoc, xslArgs, strw);
+            xslt.Transform(htmld, xslArgs, strw);
             strw.Close();
         }
         {

@@ -52,14 +52,25 @@
       </body>
     </html>
   </xsl:template>
-  <!-- a value: a dictionary's item by its name, a ticked period as X, any other as it is -->
+  <!-- a value: a dictionary's item by its name, a ticked period as X, any other as it is, line by line -->
   <xsl:template match="*">
     <xsl:variable name="id" select="@val" />
     <xsl:choose>
       <xsl:when test="@slownik"><xsl:value-of select="$Slowniki/*[local-name()=current()/@slownik]/*[@id=$id]/@val" /></xsl:when>
       <xsl:when test="@val='checked'">X</xsl:when>
       <xsl:when test="@val='unchecked'" />
-      <xsl:otherwise><xsl:value-of select="@val" /></xsl:otherwise>
+      <xsl:otherwise><xsl:call-template name="lines"><xsl:with-param name="text" select="@val" /></xsl:call-template></xsl:otherwise>
+    </xsl:choose>
+  </xsl:template>
+  <!-- a text's line breaks, which the PDF's source marks as <br> -->
+  <xsl:template name="lines">
+    <xsl:param name="text" />
+    <xsl:choose>
+      <xsl:when test="contains($text, '&lt;br&gt;')">
+        <xsl:value-of select="substring-before($text, '&lt;br&gt;')" /><br />
+        <xsl:call-template name="lines"><xsl:with-param name="text" select="substring-after($text, '&lt;br&gt;')" /></xsl:call-template>
+      </xsl:when>
+      <xsl:otherwise><xsl:value-of select="$text" /></xsl:otherwise>
     </xsl:choose>
   </xsl:template>
 </xsl:stylesheet>

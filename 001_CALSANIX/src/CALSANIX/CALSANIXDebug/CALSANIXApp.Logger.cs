@@ -44,6 +44,8 @@ namespace CALSANIX.CALSANIXDebug
                     logfilename = Path.GetTempFileName();
                     var fromat = Path.GetDirectoryName(logfilename);
                     var file = Path.GetFileName(logfilename);
+                    // only its name is used, so the empty file made for it goes
+                    File.Delete(logfilename);
 
                     logfilename = Path.Combine(fromat, "CALSANIX43LOG" + file + ".txt");
                 }

@@ -12,16 +12,22 @@ namespace CALSANIX.Diagnostics
         public void ProcessRequest(HttpContext Context)
         {
             string tempName = Path.GetTempFileName();
-            Context.Request.SaveAs( tempName, true);
-            byte[] reqbytes = File.ReadAllBytes(tempName);
-            File.Delete(tempName);
+            byte[] reqbytes;
+            try
+            {
+                Context.Request.SaveAs( tempName, true);
+                reqbytes = File.ReadAllBytes(tempName);
+            }
+            finally
+            {
+                File.Delete(tempName);
+            }
             
             Context.Response.Write("<H3> HEADERS </H3>");
             Context.Response.Write("<HR align=left width= 260></BR>");
             Context.Response.Write(CALSANIX.Engine.WebUtils.NameValueCollectionToString(Context.Request.Headers).Replace("\r\n", "</BR>"));
             // Reports whether the client is still connected when this line runs.
             string isClientConnected = (Context.Response.IsClientConnected).ToString();
-            Context.Response.Write("</BR>Client connection status : " + isClientConnected);
             Context.Response.Write("</BR>Client connection status : " + isClientConnected);
         }
 

@@ -97,9 +97,8 @@ namespace CALSANIX.Engine
         /// <param name="strGuid"></param>
         internal static void CreateIfNeed(ref CALSANIXGuid strGuid)
         {
-            // Passing a CALSANIXGuid, not a string, IsGuid always returns false, so a new instance is
-            // always created.
-            if (!IsGuid(strGuid))
+            // A new instance only when there is none or it holds no identifier.
+            if (strGuid == null || !IsGuid(strGuid._guid))
                 strGuid = new CALSANIXGuid();
         }
     }

@@ -88,11 +88,10 @@ namespace CALSANIX.Engine
         }
 
         /// <summary>
-        /// Wraps the exception as an ErrorMessage, unlike AddMessage(Exception), which uses the
-        /// critical style.
+        /// Wraps the exception as a CriticalErrorMessage, as AddMessage(Exception) does.
         /// </summary>
         public void AddCriticalError(Exception ex) {
-            AddCriticalError(new ErrorMessage(ex.ToString()));
+            AddCriticalError(new CriticalErrorMessage(ex.ToString()));
         }
 
         public void AddCriticalError(Message m)

@@ -63,9 +63,10 @@ namespace CALSANIX.Engine
                 outStream.Position = 0;
                 using (GZipStream gzip = new GZipStream(outStream, CompressionMode.Decompress))
                 {
-                    // A single Read may return fewer bytes than msgLength; any unfilled tail stays
-                    // zero.
-                    gzip.Read(buffer, 0, buffer.Length);
+                    // A single Read may return fewer bytes than msgLength, so read until the buffer is full.
+                    int read = 0, n;
+                    while (read < buffer.Length && (n = gzip.Read(buffer, read, buffer.Length - read)) > 0)
+                        read += n;
                 }
 
                 return Encoding.UTF8.GetString(buffer);

@@ -39,7 +39,7 @@ namespace ContextSensitiveHelp.Pages.Common
         /// <summary>
         /// XmlMessage.XmlFile must be set first; a missing file makes Load throw.
         /// </summary>
-        private void RefreshMessages()
+        private XmlDocument RefreshMessages()
         {
             //Caching messages with associating
             //dependency of XML file containing
@@ -52,6 +52,7 @@ namespace ContextSensitiveHelp.Pages.Common
             objApplicationCache.Insert("appMessages", objDoc, new
             CacheDependency(XmlMessage.XmlFile));
             IsRefreshed = true;
+            return objDoc;
         }
 
         /// <summary>
@@ -62,13 +63,13 @@ namespace ContextSensitiveHelp.Pages.Common
 
             //Reloading the messages if its not exist in
             //Cache or it is expired
-            if (objApplicationCache["appMessages"] == null)
+            XmlDocument objDoc = (XmlDocument)objApplicationCache["appMessages"];
+            if (objDoc == null)
             {
-                RefreshMessages();
+                objDoc = RefreshMessages();
             }
-            // Reads the cache again instead of keeping the document from the check, so an entry
-            // evicted between the two reads yields null.
-            XmlMessage.Xml = (XmlDocument)objApplicationCache["appMessages"];
+            // The document from the check or the reload, so an entry evicted meanwhile does no harm.
+            XmlMessage.Xml = objDoc;
         }
     }
 }

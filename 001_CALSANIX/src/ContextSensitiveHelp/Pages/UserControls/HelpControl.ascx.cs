@@ -52,9 +52,8 @@ namespace ContextSensitiveHelp.Pages.UserControls
             HtmlTableCell tCell = new HtmlTableCell();
             tCell.InnerText = sFieldName;
             tCell.Attributes["title"] = sHelpText;
-            // The name goes into a JavaScript string unescaped, so a quote in it breaks the
-            // script.
-            tRow.Attributes["onclick"] = "javascript:setFocus('" + sFieldName + "');";
+            // The name goes into a JavaScript string, escaped so that a quote in it is kept.
+            tRow.Attributes["onclick"] = "javascript:setFocus('" + HttpUtility.JavaScriptStringEncode(sFieldName) + "');";
             tRow.Cells.Add(tCell);
             this.HelpTextTable.Rows.Add(tRow);
             this.csh_Container.Visible = true;
