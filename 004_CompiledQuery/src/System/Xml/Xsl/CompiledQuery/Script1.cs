@@ -221,7 +221,7 @@ namespace System.Xml.Xsl.CompiledQuery {
             Current1.obj = Microsoft.JScript.Convert.ToObject(p, ((Microsoft.JScript.INeedEngine)this).GetEngine());
             Evaluate5.obj = Microsoft.JScript.Convert.ToObject(Current1.GetNonMissingValue(), ((Microsoft.JScript.INeedEngine)this).GetEngine());
             Count2.obj = Microsoft.JScript.Convert.ToObject(Evaluate4.Call(new object[]{"../*/@val[.=\'mazowieckie\']"}, false, false, ((Microsoft.JScript.INeedEngine)this).GetEngine()), ((Microsoft.JScript.INeedEngine)this).GetEngine());
-            print0 = (T1 + Microsoft.JScript.Convert.ToString(Count0.GetNonMissingValue()));
+            print0 = Add11.EvaluatePlus(print0, (T1 + Microsoft.JScript.Convert.ToString(Count0.GetNonMissingValue())));
             object T2 = print0;
             return T2;
         }
