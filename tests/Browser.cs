@@ -54,6 +54,11 @@ public class Web
         }
     }
 
+    public static void ReplaceIn(string file, string from, string to)
+    {
+        File.WriteAllText(file, File.ReadAllText(file).Replace(from, to));
+    }
+
     public static int FreePort()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);

@@ -50,9 +50,9 @@ public class ValidationTests
         Assert.AreNotEqual(sum, Browser.Hidden(b.Page, "hfSumaKontrolna"), "the sum follows the values");
 
         // a rule that adds up the values of a cost row's year, stored with a dot, and compares them to its Łącznie
-        Web.OnACopy(root => File.WriteAllText(Path.Combine(root, "App_Data/3.2/Walidacje.xml"), File.ReadAllText(Path.Combine(root, "App_Data/3.2/Walidacje.xml"))
-            .Replace("</Walidacje>", "<wal parent='Wniosek/SzczegolowyBudzetProjektu/Kategoria/Rok' part1='*' part2='Lacznie' val='' id='rok' field='Lacznie' war='suma' " +
-                                     "alertBledu='' alertPoprawnosci='' opisPola='Łącznie' inDiv='divTableSzczegolowyBudzet' /></Walidacje>")), c =>
+        Web.OnACopy(root => Web.ReplaceIn(Path.Combine(root, "App_Data/3.2/Walidacje.xml"), "</Walidacje>",
+            "<wal parent='Wniosek/SzczegolowyBudzetProjektu/Kategoria/Rok' part1='*' part2='Lacznie' val='' id='rok' field='Lacznie' war='suma' " +
+            "alertBledu='' alertPoprawnosci='' opisPola='Łącznie' inDiv='divTableSzczegolowyBudzet' /></Walidacje>"), c =>
         {
             c.Post("divTableTitle", Filled);
             c.Click("btnSprawdz");
@@ -116,8 +116,7 @@ public class ValidationTests
     [Test]
     public void WithSchemasOnAValueTheSchemaForbidsIsReported()
     {
-        string config = "key=\"UseSchemas\" value=\"false\"";
-        Web.OnACopy(root => File.WriteAllText(Path.Combine(root, "web.config"), File.ReadAllText(Path.Combine(root, "web.config")).Replace(config, config.Replace("false", "true"))), b =>
+        Web.OnACopy(root => Web.ReplaceIn(Path.Combine(root, "web.config"), "key=\"UseSchemas\" value=\"false\"", "key=\"UseSchemas\" value=\"true\""), b =>
         {
             b.Post("divTableTitle", "#Wniosek/Beneficjent/NIP=526-025-09-95");
             Assert.AreEqual("", Browser.Info(b.Page));

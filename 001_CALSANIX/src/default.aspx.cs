@@ -1951,10 +1951,7 @@ public class Generator : System.Web.UI.Page
                             UpgradeXml(false);
                             doc = _xmlDoc;
                             if (doc.WersjaWnioskuVal == versionBeforeUpgrade)
-                            {
-                                CALSANIXSession.CurrentEngine = CALSANIXApp.Instance.DefaultGenerator;
                                 throw new InvalidDataException("Nie można uaktualnić wniosku z wersji " + versionBeforeUpgrade);
-                            }
                             localGenerator = CALSANIXApp.Instance.Generators[doc.WersjaWnioskuVal];
 
                             if (localGenerator.PotrzebnyUpgrade != string.Empty ||
@@ -1986,6 +1983,8 @@ public class Generator : System.Web.UI.Page
             catch (Exception)
             {
                 CALSANIXSession.Log.AddMessage((new ErrorMessage("Wczytanie pliku nie było możliwe")));
+                // the new application is of the default engine, whichever engine the file had set
+                CALSANIXSession.CurrentEngine = CALSANIXApp.Instance.DefaultGenerator;
                 CreateNewSessionXml();
             }
             finally
