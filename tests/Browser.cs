@@ -17,7 +17,7 @@ public class Web
 
     public static string WebRoot
     {
-        get { return Path.GetFullPath(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../001_CALSANIX/src")); }
+        get { return Path.GetFullPath(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../CALSANIX/src")); }
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ public class HostTests
     public void TheHostServesTheFormAsAnOfflinePublication()
     {
         int port = Web.FreePort();
-        string exe = Path.Combine(TestContext.CurrentContext.TestDirectory, "../../002_CassiniHost/bin/Debug/net48/CassiniHost.exe");
+        string exe = Path.Combine(TestContext.CurrentContext.TestDirectory, "../../CassiniHost/bin/Debug/net48/CassiniHost.exe");
         var host = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + Web.CopyOfWebRoot() + "\"") { UseShellExecute = false });
         try
         {

@@ -23,7 +23,7 @@ namespace CALSANIX.CassiniHost
 
             int port = args.Length > 0 ? int.Parse(args[0]) : DefaultPort;
             string root = args.Length > 1 ? args[1]
-                : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../001_CALSANIX/src");
+                : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../CALSANIX/src");
             Cassini.Server server = StartServer(port, root);
             try
             {
