@@ -1,6 +1,6 @@
 /// <summary>
 /// The rest of the compiled edit view: its query data, its early-bound script and the template for
-/// Wniosek (c), which draws the menu of sections and the tables and fields of the section named by mode.
+/// Wniosek (WniosekTemplate), which draws the menu of sections and the tables and fields of the section named by mode.
 /// </summary>
 public static partial class Transform {
     // Names: 0 Dokumenty, 1 "", 2 Wniosek, 3 Slowniki, 4 div, 5 desc, 6 num, 7 val, 8 break, 9 type,
@@ -94,7 +94,7 @@ public static partial class Transform {
     private static System.Type[] ebTypes = new System.Type[] {
         typeof(System.Xml.Xsl.CompiledQuery.Script1)};
     
-    static string a(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Xml.XPath.XPathNavigator node, int name) {
+    static string AttributeValue(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Xml.XPath.XPathNavigator node, int name) {
         System.Xml.XPath.XPathNavigator attrNav = node.Clone();
         if (attrNav.MoveToAttribute(p.GetAtomizedName(name), p.GetAtomizedName(1))) {
             return attrNav.Value;
@@ -121,10 +121,10 @@ public static partial class Transform {
     /// <summary>The control of one value element (fieldNav), after its label when label is set; text alone in a header row.</summary>
     static void Control(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Xml.Xsl.CompiledQuery.Script1 script, System.Xml.XPath.XPathNavigator fieldNav, bool label, bool header) {
         System.Xml.Xsl.Runtime.XmlQueryOutput output = p.Output;
-        string val = a(p, fieldNav, 7);
-        string type = a(p, fieldNav, 9);
-        string id = a(p, fieldNav, 10);
-        string desc = a(p, fieldNav, 5);
+        string val = AttributeValue(p, fieldNav, 7);
+        string type = AttributeValue(p, fieldNav, 9);
+        string id = AttributeValue(p, fieldNav, 10);
+        string desc = AttributeValue(p, fieldNav, 5);
         if (header) {
             output.WriteStartElementUnchecked("span");
             Attribute(output, "class", fieldNav.LocalName);
@@ -138,15 +138,15 @@ public static partial class Transform {
             Attribute(output, "for", id);
             Attribute(output, "onclick", "CallBackHelp('Help" + fieldNav.LocalName + "', '');");
             output.StartElementContentUnchecked();
-            output.WriteStringUnchecked(((desc.Length != 0) ? desc : fieldNav.LocalName) + " " + a(p, fieldNav, 6));
+            output.WriteStringUnchecked(((desc.Length != 0) ? desc : fieldNav.LocalName) + " " + AttributeValue(p, fieldNav, 6));
             output.WriteEndElementUnchecked("label");
         }
-        string dictionary = a(p, fieldNav, 11);
+        string dictionary = AttributeValue(p, fieldNav, 11);
         if (string.Equals(type, "tn")) {
-            d(p, new System.Xml.XPath.XPathNavigator[] { fieldNav.Clone() }, "");
+            YesNoRadios(p, new System.Xml.XPath.XPathNavigator[] { fieldNav.Clone() }, "");
         }
         else if (string.Equals(type, "check")) {
-            e(p, new System.Xml.XPath.XPathNavigator[] { fieldNav.Clone() }, "", "");
+            CheckBox(p, new System.Xml.XPath.XPathNavigator[] { fieldNav.Clone() }, "", "");
         }
         else if (string.Equals(fieldNav.LocalName, "Okres")) {
             // a period of a task's schedule row: its box stores checked / unchecked
@@ -216,7 +216,7 @@ public static partial class Transform {
             if (string.Equals(row.LocalName, "Etap")) {
                 owner.MoveToParent();
             }
-            if (string.Equals(a(p, row, 8), "1") || string.Equals(a(p, owner, 8), "1")) {
+            if (string.Equals(AttributeValue(p, row, 8), "1") || string.Equals(AttributeValue(p, owner, 8), "1")) {
                 continue;
             }
             string guid = owner.GetAttribute("guid", "");
@@ -228,14 +228,14 @@ public static partial class Transform {
             if (row.MoveToAttribute(p.GetAtomizedName(7), p.GetAtomizedName(1))) {
                 row.MoveToParent();
                 if (header) {
-                    output.WriteStringUnchecked(a(p, row, 7));
+                    output.WriteStringUnchecked(AttributeValue(p, row, 7));
                 }
                 else {
                     Control(p, script, row, true, false);
                 }
             }
             else {
-                output.WriteStringUnchecked(header ? a(p, row, 5) : a(p, row, 6));
+                output.WriteStringUnchecked(header ? AttributeValue(p, row, 5) : AttributeValue(p, row, 6));
             }
             if (!header && string.Equals(row.LocalName, "Etap")) {
                 int position = (int)(double)row.Evaluate("count(preceding-sibling::Etap)+1");
@@ -265,13 +265,13 @@ public static partial class Transform {
                 System.Xml.XPath.XPathNodeIterator values = row.SelectDescendants(System.Xml.XPath.XPathNodeType.Element, true);
                 while (values.MoveNext()) {
                     System.Xml.XPath.XPathNavigator value = values.Current;
-                    if (value.MoveToAttribute(p.GetAtomizedName(7), p.GetAtomizedName(1)) && value.MoveToParent() && !string.Equals(a(p, value, 8), "1") && !string.Equals(a(p, value, 8), "3")) {
+                    if (value.MoveToAttribute(p.GetAtomizedName(7), p.GetAtomizedName(1)) && value.MoveToParent() && !string.Equals(AttributeValue(p, value, 8), "1") && !string.Equals(AttributeValue(p, value, 8), "3")) {
                         if (!cell) {
                             output.WriteStartElementUnchecked("td");
                             output.StartElementContentUnchecked();
                             cell = true;
                         }
-                        Control(p, script, value, a(p, value, 5).Length != 0, header);
+                        Control(p, script, value, AttributeValue(p, value, 5).Length != 0, header);
                     }
                 }
                 if (cell) {
@@ -283,7 +283,7 @@ public static partial class Transform {
         output.WriteEndElementUnchecked("table");
     }
     
-    static void c(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Xml.XPath.XPathNavigator node) {
+    static void WniosekTemplate(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Xml.XPath.XPathNavigator node) {
         System.Xml.Xsl.Runtime.XmlQueryOutput output = p.Output;
         System.Xml.Xsl.CompiledQuery.Script1 script = (System.Xml.Xsl.CompiledQuery.Script1)p.GetEarlyBoundObject(0);
         System.Collections.Generic.IList<System.Xml.XPath.XPathItem> modeSeq = mode(p);
@@ -298,7 +298,7 @@ public static partial class Transform {
         output.StartElementContentUnchecked();
         System.Xml.XPath.XPathNavigator sectionNav = node.Clone();
         for (bool more = sectionNav.MoveToFirstChild(); more; more = sectionNav.MoveToNext(System.Xml.XPath.XPathNodeType.Element)) {
-            string div = a(p, sectionNav, 4);
+            string div = AttributeValue(p, sectionNav, 4);
             if (sectionNav.NodeType != System.Xml.XPath.XPathNodeType.Element || div.Length == 0) {
                 continue;
             }
@@ -307,7 +307,7 @@ public static partial class Transform {
             Attribute(output, "class", string.Equals(div, active) ? "menu active" : "menu");
             Attribute(output, "onclick", "$('hfActiveDiv').value='" + div + "'; doPost(); return false;");
             output.StartElementContentUnchecked();
-            output.WriteStringUnchecked(a(p, sectionNav, 5));
+            output.WriteStringUnchecked(AttributeValue(p, sectionNav, 5));
             output.WriteEndElementUnchecked("a");
         }
         output.WriteEndElementUnchecked("div");
@@ -315,7 +315,7 @@ public static partial class Transform {
         System.Xml.XPath.XPathExpression inTable = System.Xml.XPath.XPathExpression.Compile("Harmonogram//*|SzczegolowyBudzetProjektu//*|KategoriaWydatku//*");
         sectionNav = node.Clone();
         for (bool more = sectionNav.MoveToFirstChild(); more; more = sectionNav.MoveToNext(System.Xml.XPath.XPathNodeType.Element)) {
-            if (sectionNav.NodeType != System.Xml.XPath.XPathNodeType.Element || !string.Equals(a(p, sectionNav, 4), active) || active.Length == 0) {
+            if (sectionNav.NodeType != System.Xml.XPath.XPathNodeType.Element || !string.Equals(AttributeValue(p, sectionNav, 4), active) || active.Length == 0) {
                 continue;
             }
             output.WriteStartElementUnchecked("div");
@@ -324,7 +324,7 @@ public static partial class Transform {
             output.StartElementContentUnchecked();
             output.WriteStartElementUnchecked("h2");
             output.StartElementContentUnchecked();
-            output.WriteStringUnchecked(a(p, sectionNav, 5));
+            output.WriteStringUnchecked(AttributeValue(p, sectionNav, 5));
             output.WriteEndElementUnchecked("h2");
             Table(p, script, sectionNav);
             System.Xml.XPath.XPathNodeIterator fields = sectionNav.SelectDescendants(System.Xml.XPath.XPathNodeType.Element, true);
@@ -334,7 +334,7 @@ public static partial class Transform {
                     continue;
                 }
                 fieldNav.MoveToParent();
-                if (string.Equals(a(p, fieldNav, 8), "1") || fieldNav.Matches(inTable)) {
+                if (string.Equals(AttributeValue(p, fieldNav, 8), "1") || fieldNav.Matches(inTable)) {
                     continue;
                 }
                 output.WriteStartElementUnchecked("div");

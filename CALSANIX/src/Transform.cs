@@ -17,12 +17,12 @@ public static partial class Transform {
         System.Xml.Xsl.Runtime.XmlQueryOutput output = p.Output;
         output.WriteStartRoot();
         if ((p.XsltFunctions.CheckScriptNamespace("http://www.nordevel.pl/gwapokl") == 0)) {
-            f(p, p.ExternalContext.DefaultDataSource);
+            ApplyTemplates(p, p.ExternalContext.DefaultDataSource);
         }
         output.WriteEndRoot();
     }
     
-    static void d(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Collections.Generic.IList<System.Xml.XPath.XPathNavigator> node, string onclick) {
+    static void YesNoRadios(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Collections.Generic.IList<System.Xml.XPath.XPathNavigator> node, string onclick) {
         System.Xml.XPath.XPathNavigator yesIdNav = null, yesNameNav = null, yesValueNav = null, noIdNav = null, noNameNav = null, noValueNav = null;
         System.Xml.Xsl.Runtime.XmlQueryOutput output = p.Output;
         output.WriteStartElementLocalName("div");
@@ -161,7 +161,7 @@ public static partial class Transform {
         output.WriteEndElement();
     }
     
-    static void e(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Collections.Generic.IList<System.Xml.XPath.XPathNavigator> node, string onchange, string onclick) {
+    static void CheckBox(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Collections.Generic.IList<System.Xml.XPath.XPathNavigator> node, string onchange, string onclick) {
         System.Xml.XPath.XPathNavigator idNav = null, valueNav = null;
         System.Xml.Xsl.Runtime.XmlQueryOutput output = p.Output;
         output.WriteStartElementLocalName("input");
@@ -213,18 +213,18 @@ public static partial class Transform {
         output.WriteEndElement();
     }
     
-    static void f(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Xml.XPath.XPathNavigator node) {
+    static void ApplyTemplates(System.Xml.Xsl.Runtime.XmlQueryRuntime p, System.Xml.XPath.XPathNavigator node) {
         System.Xml.Xsl.Runtime.XmlQueryOutput output = p.Output;
         if (((node.NodeType == System.Xml.XPath.XPathNodeType.Element) 
                     && p.IsQNameEqual(node, 2, 1))) {
-            c(p, node);
+            WniosekTemplate(p, node);
         }
         else {
             if (((((1 << (int)(node.NodeType))) & 508) == 0)) {
                 System.Xml.Xsl.Runtime.ContentIterator content = default(System.Xml.Xsl.Runtime.ContentIterator);
                 content.Create(node);
                 while (content.MoveNext()) {
-                    f(p, content.Current);
+                    ApplyTemplates(p, content.Current);
                 }
             }
             else {
@@ -290,238 +290,238 @@ public static partial class Transform {
         return ((System.Collections.Generic.IList<System.Xml.XPath.XPathNavigator>)(p.GetGlobalValue(4)));
     }
     
-    static double g(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter0(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(5) == false)) {
             p.SetGlobalValue(5, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(5)));
     }
     
-    static double h(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter1(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(6) == false)) {
             p.SetGlobalValue(6, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(6)));
     }
     
-    static double i(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter2(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(7) == false)) {
             p.SetGlobalValue(7, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(7)));
     }
     
-    static double j(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter3(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(8) == false)) {
             p.SetGlobalValue(8, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(8)));
     }
     
-    static double k(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter4(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(9) == false)) {
             p.SetGlobalValue(9, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(9)));
     }
     
-    static double l(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter5(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(10) == false)) {
             p.SetGlobalValue(10, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(10)));
     }
     
-    static double m(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter6(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(11) == false)) {
             p.SetGlobalValue(11, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(11)));
     }
     
-    static double n(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter7(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(12) == false)) {
             p.SetGlobalValue(12, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(12)));
     }
     
-    static double o(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter8(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(13) == false)) {
             p.SetGlobalValue(13, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(13)));
     }
     
-    static double q(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter9(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(14) == false)) {
             p.SetGlobalValue(14, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(14)));
     }
     
-    static double r(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter10(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(15) == false)) {
             p.SetGlobalValue(15, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(15)));
     }
     
-    static double s(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter11(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(16) == false)) {
             p.SetGlobalValue(16, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(16)));
     }
     
-    static double t(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter12(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(17) == false)) {
             p.SetGlobalValue(17, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(17)));
     }
     
-    static double u(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter13(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(18) == false)) {
             p.SetGlobalValue(18, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(18)));
     }
     
-    static double v(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter14(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(19) == false)) {
             p.SetGlobalValue(19, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(19)));
     }
     
-    static double w(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter15(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(20) == false)) {
             p.SetGlobalValue(20, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(20)));
     }
     
-    static double x(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter16(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(21) == false)) {
             p.SetGlobalValue(21, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(21)));
     }
     
-    static double y(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter17(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(22) == false)) {
             p.SetGlobalValue(22, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(22)));
     }
     
-    static double z(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter18(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(23) == false)) {
             p.SetGlobalValue(23, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(23)));
     }
     
-    static double aa(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter19(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(24) == false)) {
             p.SetGlobalValue(24, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(24)));
     }
     
-    static double ab(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter20(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(25) == false)) {
             p.SetGlobalValue(25, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(25)));
     }
     
-    static double ac(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter21(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(26) == false)) {
             p.SetGlobalValue(26, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(26)));
     }
     
-    static double ad(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter22(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(27) == false)) {
             p.SetGlobalValue(27, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(27)));
     }
     
-    static double ae(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter23(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(28) == false)) {
             p.SetGlobalValue(28, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(28)));
     }
     
-    static double af(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter24(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(29) == false)) {
             p.SetGlobalValue(29, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(29)));
     }
     
-    static double ag(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter25(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(30) == false)) {
             p.SetGlobalValue(30, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(30)));
     }
     
-    static double ah(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter26(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(31) == false)) {
             p.SetGlobalValue(31, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(31)));
     }
     
-    static double ai(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter27(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(32) == false)) {
             p.SetGlobalValue(32, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(32)));
     }
     
-    static double aj(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter28(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(33) == false)) {
             p.SetGlobalValue(33, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(33)));
     }
     
-    static double ak(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter29(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(34) == false)) {
             p.SetGlobalValue(34, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(34)));
     }
     
-    static double al(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter30(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(35) == false)) {
             p.SetGlobalValue(35, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(35)));
     }
     
-    static double am(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter31(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(36) == false)) {
             p.SetGlobalValue(36, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(36)));
     }
     
-    static double an(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter32(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(37) == false)) {
             p.SetGlobalValue(37, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
         return ((double)(p.GetGlobalValue(37)));
     }
     
-    static double ao(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
+    static double formatter33(System.Xml.Xsl.Runtime.XmlQueryRuntime p) {
         if ((p.IsGlobalComputed(38) == false)) {
             p.SetGlobalValue(38, p.XsltFunctions.RegisterDecimalFormatter("### ### ### ### ### ##0,00", "Infinity", "0,00", ", %‰0#;-"));
         }
