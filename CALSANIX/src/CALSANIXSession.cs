@@ -140,13 +140,13 @@ public static class CALSANIXSession
         set { Session["ValidationErrorList"] = value; }
     }
 
-    public static UsersFileRepository FileRepostory
+    public static UsersFileRepository FileRepository
     {
         get
         {
-            var repository = Get<UsersFileRepository>("FileRepostory");
+            var repository = Get<UsersFileRepository>("FileRepository");
             if (repository == null)
-                Session["FileRepostory"] = repository = new UsersFileRepository();
+                Session["FileRepository"] = repository = new UsersFileRepository();
             return repository;
         }
     }

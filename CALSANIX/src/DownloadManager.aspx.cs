@@ -12,11 +12,11 @@ public partial class DownloadManager : Page
         CALSANIXSession.Assert();
 
         // With no files the page renders its normal markup instead of a download.
-        if (CALSANIXSession.FileRepostory.Files.Count == 0)
+        if (CALSANIXSession.FileRepository.Files.Count == 0)
             // nie ma plikow
             return;
 
-        var file = CALSANIXSession.FileRepostory.Files[0];
+        var file = CALSANIXSession.FileRepository.Files[0];
         var fileShowName = file.FileName;
 
         Response.Clear();

@@ -38,7 +38,7 @@ public class Generator : System.Web.UI.Page
     #endregion
 
     private EngineMethodsBaseClass Methods { get { return CALSANIXSession.CurrentEngine.Methods; } }
-    private const string APP_UEL_ENCODED = "application/x-www-form-urlencoded";
+    private const string APP_URL_ENCODED = "application/x-www-form-urlencoded";
     public DownloadModes DownloadMode;
 
     #region Controls
@@ -772,7 +772,7 @@ public class Generator : System.Web.UI.Page
             }
             else
             {
-                Form.Enctype = APP_UEL_ENCODED;
+                Form.Enctype = APP_URL_ENCODED;
                 uploadPanel.Visible = false;
             }
         }
@@ -861,7 +861,7 @@ public class Generator : System.Web.UI.Page
 
             Question objQuestion = CALSANIXSession.Question;
             Literal questionWrapper = new Literal();
-            questionWrapper.Text = objQuestion.q;
+            questionWrapper.Text = objQuestion.Text;
 
             PanelInfo.HorizontalAlign = HorizontalAlign.Left;
             PanelInfo.BackColor = Color.AliceBlue;
@@ -1008,9 +1008,9 @@ public class Generator : System.Web.UI.Page
             }
             PanelInfo.Controls.AddAt(0, new LiteralControl(string.Format("Kliknij by pobrać plik: <a href='{0}' target='_blank'>{1}</a>", downloadUrl, downloadUrl)));
         }
-        if (CALSANIXSession.FileRepostory.Files.Count > 0)
+        if (CALSANIXSession.FileRepository.Files.Count > 0)
         {
-            PanelInfo.Controls.AddAt(0, new LiteralControl(CALSANIXSession.FileRepostory.PrintFiles()));
+            PanelInfo.Controls.AddAt(0, new LiteralControl(CALSANIXSession.FileRepository.PrintFiles()));
         }
         PanelInfo.Visible = (PanelInfo.Controls.Count > 0);
         RenderValidationErrorList();
@@ -1161,8 +1161,8 @@ public class Generator : System.Web.UI.Page
                     else if (key.StartsWith("#"))
                     {
                         string path_expr = key.Substring(1);
-                        XmlNode desination = xmlDoc.DocumentElement.SelectSingleNode(path_expr);
-                        SetNodeValue(desination, value);
+                        XmlNode destination = xmlDoc.DocumentElement.SelectSingleNode(path_expr);
+                        SetNodeValue(destination, value);
                     }
                     else if (key.StartsWith("hf"))
                     { // hidden field - do nothing
@@ -1837,7 +1837,7 @@ public class Generator : System.Web.UI.Page
                 // zczytanie z pliku, który został wysłany - tylko pliki z rozszerzeniem zip
                 // nie sprawdzamy czy pierwotnie rozszerzenie nie było niewłaściwe
 
-                bool zipinvaild = false;
+                bool zipInvalid = false;
 
                 using (ZipInputStream s = new ZipInputStream(File.OpenRead(tempFileName)))
                 {
@@ -1886,14 +1886,14 @@ public class Generator : System.Web.UI.Page
                     }
                     catch (ZipException)
                     {
-                        zipinvaild = false;
+                        zipInvalid = false;
                     }
                     s.Close();
                 }
 
                 if (!xmlfound)
                 {
-                    if (zipinvaild)
+                    if (zipInvalid)
                     {
                         throw new ArgumentException("Nie znaleziono prawidłowego pliku XML w archiwum ZIP.");
                     }
@@ -2009,7 +2009,7 @@ public class Generator : System.Web.UI.Page
             var oldGenerator = CALSANIXApp.Instance.Generators[xmlDoc.WersjaWnioskuVal];
 
             string xsltLoc = CALSANIXApp.Instance.GetUpdateFileName(xmlDoc.WersjaWnioskuVal, oldGenerator.PotrzebnyUpgrade);
-            string oldVesion = xmlDoc.WersjaWnioskuVal;
+            string oldVersion = xmlDoc.WersjaWnioskuVal;
             if (xsltLoc != string.Empty)
             {
                 XsltArgumentList xslArgs = CALSANIXSession.CurrentEngine.Methods.GetDefaultArgumentList();
@@ -2041,7 +2041,7 @@ public class Generator : System.Web.UI.Page
 
                 if (loadXML)
                 {
-                    CALSANIXSession.CurrentEngine.Methods.LoadXml(xmlDoc, oldVesion);
+                    CALSANIXSession.CurrentEngine.Methods.LoadXml(xmlDoc, oldVersion);
                 }
                 _xmlDoc = xmlDoc;
                 CALSANIXSession.CurrentEngine.Methods.Upgrade_UzupelnijKategorie(xmlDoc);
@@ -2049,7 +2049,7 @@ public class Generator : System.Web.UI.Page
             else
             {
                 CALSANIXSession.Log.AddErrorMessage(string.Format(@"Nie można uaktualnić wniosku z wersji {0} do wersji {1}. 
-                    Brak schematu dla takiego uaktualnienia.", oldVesion, oldGenerator.PotrzebnyUpgrade));
+                    Brak schematu dla takiego uaktualnienia.", oldVersion, oldGenerator.PotrzebnyUpgrade));
             }
         }
         catch (Exception x)
@@ -2257,7 +2257,7 @@ public class Generator : System.Web.UI.Page
                         string fname = CALSANIXApp.GetFileName() + CALSANIXUrlHandler.PdfExt;
                         {
                             UsersFile file = new UsersFile(fname, (byte[])pdfdata);
-                            CALSANIXSession.FileRepostory.AddFile(file);
+                            CALSANIXSession.FileRepository.AddFile(file);
                         }
                     }
                 }

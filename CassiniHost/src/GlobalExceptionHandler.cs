@@ -28,7 +28,7 @@ public class GlobalExceptionHandler
     }
 
 
-    public static void InitLogFileMame()
+    public static void InitLogFileName()
     {
         // If the fixed path cannot be appended to, the log moves to a new temporary file.
         if (!TryLog())

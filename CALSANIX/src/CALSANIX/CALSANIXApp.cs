@@ -36,12 +36,12 @@ namespace CALSANIX
 
         public string htmlDocDir
         {
-            get { return ResolvePsychicalPath(CALSANIX.Properties.Settings.Default.HtmlDocDir); }
+            get { return ResolvePhysicalPath(CALSANIX.Properties.Settings.Default.HtmlDocDir); }
         }
 
         private CALSANIXApp()
         {
-            foreach (var dir in Directory.GetDirectories(ResolvePsychicalPath("App_Data")))
+            foreach (var dir in Directory.GetDirectories(ResolvePhysicalPath("App_Data")))
             {
                 if (File.Exists(Path.Combine(dir, EngineDefinition.DefinitionFile)))
                 {
@@ -57,7 +57,7 @@ namespace CALSANIX
         public string GetUpdateFileName(string fromVersion, string toVersion)
         {
             EngineDefinition from;
-            var file = ResolvePsychicalPath("App_Data/" + fromVersion + "/Upgrade.xslt");
+            var file = ResolvePhysicalPath("App_Data/" + fromVersion + "/Upgrade.xslt");
             if (Generators.TryGetValue(fromVersion, out from) && from.PotrzebnyUpgrade == toVersion && File.Exists(file))
                 return file;
             return string.Empty;
@@ -89,7 +89,7 @@ namespace CALSANIX
         }
 
         /// <summary>A path relative to the web root (with or without ~/) made physical.</summary>
-        public static string ResolvePsychicalPath(string path)
+        public static string ResolvePhysicalPath(string path)
         {
             if (Path.IsPathRooted(path))
                 return path;

@@ -30,7 +30,7 @@ namespace CALSANIX
                 
                 // Resolved to a physical path, unlike the raw directory used when the process is
                 // started.
-                return CALSANIXApp.ResolvePsychicalPath(p);
+                return CALSANIXApp.ResolvePhysicalPath(p);
             }
         }
 

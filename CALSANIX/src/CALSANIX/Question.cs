@@ -5,12 +5,12 @@ namespace CALSANIX
     /// <summary>A question shown in the info panel, answered by one of its actions' buttons.</summary>
     public class Question
     {
-        public string q;
+        public string Text;
         public List<QuestionAction> actions = new List<QuestionAction>();
 
         public Question(string text)
         {
-            q = text;
+            Text = text;
         }
     }
 

@@ -35,19 +35,19 @@ namespace CALSANIX.CALSANIXDebug
         /// <summary>
         /// Tries the default path, then a named temp file, then a bare temp file.
         /// </summary>
-        public static void InitLogFileMame()
+        public static void InitLogFileName()
         {
             if (!LogInited)
             {
                 if (!TryLog())
                 {
                     logfilename = Path.GetTempFileName();
-                    var fromat = Path.GetDirectoryName(logfilename);
+                    var folder = Path.GetDirectoryName(logfilename);
                     var file = Path.GetFileName(logfilename);
                     // only its name is used, so the empty file made for it goes
                     File.Delete(logfilename);
 
-                    logfilename = Path.Combine(fromat, "CALSANIX43LOG" + file + ".txt");
+                    logfilename = Path.Combine(folder, "CALSANIX43LOG" + file + ".txt");
                 }
 
 
@@ -72,7 +72,7 @@ namespace CALSANIX.CALSANIXDebug
         public static void Append(String s)
         {
 
-            if (!LogInited) InitLogFileMame();
+            if (!LogInited) InitLogFileName();
 
             String caller = "Unknown";
 

@@ -14,7 +14,7 @@ namespace CALSANIX.Engine
     {
         private static readonly string instanceguid = CALSANIXApp.InstanceGuid;
 
-        public string GetClientsFingersprint()
+        public string GetClientsFingerprint()
         {
             var fingerprint = HttpContext.Current.Request.UserHostAddress + CALSANIXApp.InstanceGuid;
             return fingerprint;
@@ -26,7 +26,7 @@ namespace CALSANIX.Engine
             var key = Encoding.UTF8.GetBytes(CALSANIXApp.InstanceGuid ?? string.Empty);
             using (var hmac = new HMACSHA256(key))
             {
-                var hash = hmac.ComputeHash(Encoding.UTF8.GetBytes(id + GetClientsFingersprint()));
+                var hash = hmac.ComputeHash(Encoding.UTF8.GetBytes(id + GetClientsFingerprint()));
                 // Keeps the first 16 bytes of the hash as 32 hex characters.
                 var code = BitConverter.ToString(hash, 0, 16).Replace("-", string.Empty);
                 return code;

@@ -18,7 +18,7 @@ namespace CALSANIX.CassiniHost
         [STAThread]
         static void Main(string[] args)
         {
-            GlobalExceptionHandler.InitLogFileMame();
+            GlobalExceptionHandler.InitLogFileName();
             GlobalExceptionHandler.InstallExceptionHandler();
 
             int port = args.Length > 0 ? int.Parse(args[0]) : DefaultPort;
