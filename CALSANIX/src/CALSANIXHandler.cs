@@ -61,28 +61,28 @@ public class PobierzPDF : Page
         var upd = docToRender.OuterXml.Replace("&#xD;&#xA;", "&lt;br&gt;"); //windows nl
 
         var arglist = CALSANIXSession.CurrentEngine.Methods.GetDefaultArgumentList();
-        var t = CALSANIXSession.CurrentEngine.xslPDF;
+        var xslt = CALSANIXSession.CurrentEngine.xslPDF;
         var src = new XmlDocClass( upd );
                         
         var sb = new StringBuilder();
         using (TextWriter tw = new StringWriter(sb))
         {
-            t.Transform(src, arglist, tw);
+            xslt.Transform(src, arglist, tw);
             tw.Close();
         }
         string PDFsource = sb.ToString();
         var renderer = new CALSANIX.PDFRenderer(PDFsource);
-        var c = renderer.RenderPDF();
+        var pdf = renderer.RenderPDF();
         var filename = CALSANIXApp.GetFileName()  + CALSANIXUrlHandler.PdfExt;
-        CALSANIXSession.SaveRenderedFile(filename, c);
+        CALSANIXSession.SaveRenderedFile(filename, pdf);
         Response.Clear();
         Response.AddHeader("Content-Type", "binary/octet-stream");
 
-        Response.AddHeader("Content-Length", c.Length.ToString());
+        Response.AddHeader("Content-Length", pdf.Length.ToString());
         Response.AddHeader("Content-Disposition",
-    string.Format("attachment; filename={0}; size={1}", Server.UrlEncode(filename), c.Length));
+    string.Format("attachment; filename={0}; size={1}", Server.UrlEncode(filename), pdf.Length));
         Response.Flush();
-        Response.BinaryWrite(c);
+        Response.BinaryWrite(pdf);
         Response.Flush();
     }
 }
@@ -188,7 +188,7 @@ public class PobierzSignedXML : Page
 
         // Add the key to the SignedXml XML document.
         KeyInfo keyInfo = new KeyInfo();
-        keyInfo.AddClause(new RSAKeyValue((RSA)Key));
+        keyInfo.AddClause(new RSAKeyValue(Key));
 
         signedXml.KeyInfo = keyInfo;
 

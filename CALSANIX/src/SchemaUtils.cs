@@ -13,9 +13,7 @@ public static class SchemaUtils
     /// </summary>
     public static XmlSchema LoadSchema( XmlDocument schema)
     {
-        XmlSchema xmlSchema;
-        xmlSchema = XmlSchema.Read(new StringReader(schema.OuterXml),
+        return XmlSchema.Read(new StringReader(schema.OuterXml),
             (eventSender, args) => { throw new Exception("Plik Schema XSD jest nieprawidłowy"); });
-        return xmlSchema;
     }
 }

@@ -216,10 +216,9 @@ public class Generator : System.Web.UI.Page
     public void ContextHelpInit()
     {
 
-        String cbFunc = String.Empty, cbScript = String.Empty;
-        cbFunc = Page.ClientScript.GetCallbackEventReference(this, "arg", "JavaScriptCallBackHelp", "context");
+        String cbFunc = Page.ClientScript.GetCallbackEventReference(this, "arg", "JavaScriptCallBackHelp", "context");
 
-        cbScript = String.Format("function CallBackHelp(arg, context) {{ {0}; }} ", cbFunc);
+        String cbScript = String.Format("function CallBackHelp(arg, context) {{ {0}; }} ", cbFunc);
 
         Page.ClientScript.RegisterClientScriptBlock(GetType(), "CallBackHelp", cbScript, true);
 
@@ -272,8 +271,7 @@ public class Generator : System.Web.UI.Page
             return;
         }
 
-        int iTimeout = Session.Timeout;
-        hfTimeout.Value = iTimeout.ToString();
+        hfTimeout.Value = Session.Timeout.ToString();
 
         if (InvalidRequest)
         {
@@ -356,7 +354,7 @@ public class Generator : System.Web.UI.Page
                         string guidUsuwany = txtNumRows.Text;
 
                         XmlNodeList xnlUsuwany = xmlDoc.DocumentElement.SelectNodes(txtAdd.Text + "[@guid='" +
-                                                                                    guidUsuwany.ToString() + "']");
+                                                                                    guidUsuwany + "']");
                         if (xnlUsuwany != null && xnlUsuwany.Count > 0)
                         {
                             XmlElement xeOjciec = (XmlElement)xnlUsuwany[0].ParentNode;
@@ -364,7 +362,7 @@ public class Generator : System.Web.UI.Page
                             int ilosc = xnlUsuwany.Count;
                             for (int i = ilosc - 1; i > -1; i--)
                             {
-                                if (xnlUsuwany[i] != null && xnlUsuwany[i] != null)
+                                if (xnlUsuwany[i] != null)
                                 {
                                     xeOjciec.RemoveChild(xnlUsuwany[i]);
                                 }
@@ -382,7 +380,7 @@ public class Generator : System.Web.UI.Page
                         string guidUsuwanyPersonel = txtNumRows.Text;
 
                         XmlNodeList xnlUsuwanyPersonel = xmlDoc.DocumentElement.SelectNodes(txtAdd.Text + "[@guidPersonel='" +
-                                                                                    guidUsuwanyPersonel.ToString() + "']");
+                                                                                    guidUsuwanyPersonel + "']");
                         if (xnlUsuwanyPersonel != null && xnlUsuwanyPersonel.Count > 0)
                         {
                             XmlElement xeOjciec = (XmlElement)xnlUsuwanyPersonel[0].ParentNode;
@@ -820,9 +818,7 @@ public class Generator : System.Web.UI.Page
             }
         }
         CALSANIX.CALSANIXDebug.LogFile.Append("1 xslt done");
-        string tmp;
-
-        tmp = strRet.ToString().TrimEnd(' ');
+        string tmp = strRet.ToString().TrimEnd(' ');
         string epilog = "\"\r\n";
         if (tmp.EndsWith(epilog) && CALSANIXSession.ShowKSI)
         {
@@ -947,7 +943,7 @@ public class Generator : System.Web.UI.Page
             PrzeliczWniosek();
         }
 
-        bool bnonDeveloper = false;
+        bool ksiHasErrors = false;
         if (cmdValidate)
         {
             EngineMethodsBaseClass.BeforeValidationReturnCodes beforeRes = CALSANIXSession.CurrentEngine.Methods.BeforeValidation();
@@ -955,7 +951,7 @@ public class Generator : System.Web.UI.Page
             if (beforeRes == EngineMethodsBaseClass.BeforeValidationReturnCodes.Success)
             {
                 CheckValidationRules(xmlDoc);
-                bnonDeveloper = xmlDoc.onlyKSI && CALSANIXSession.ShowKSI && xmlDoc.DocumentElement.SelectSingleNode("ListaBledow") != null && xmlDoc.DocumentElement.SelectSingleNode("ListaBledow").ChildNodes.Count > 0;
+                ksiHasErrors = xmlDoc.onlyKSI && CALSANIXSession.ShowKSI && xmlDoc.DocumentElement.SelectSingleNode("ListaBledow") != null && xmlDoc.DocumentElement.SelectSingleNode("ListaBledow").ChildNodes.Count > 0;
             }
             else if (beforeRes == EngineMethodsBaseClass.BeforeValidationReturnCodes.ShowPartnerzyPytanie)
             {
@@ -1002,7 +998,7 @@ public class Generator : System.Web.UI.Page
 
         if (ShowDownloadLink)
         {
-            if (bnonDeveloper)
+            if (ksiHasErrors)
             {
                 PanelInfo.Controls.AddAt(0, new LiteralControl("<br/><font color='red'>Wniosek zawiera błędy. Użyj przycisku Sprawdź aby je wyeliminować.</font>"));
             }
@@ -1297,7 +1293,7 @@ public class Generator : System.Web.UI.Page
                         if (rule == "FormatDaty")
                         {
                             string nodes = GetNodeAttribute(node, "nodes1");
-                            string val = (string)xmlDoc.SelectSingleNode("Dokumenty/" + nodes + "/@val").Value;
+                            string val = xmlDoc.SelectSingleNode("Dokumenty/" + nodes + "/@val").Value;
                             Regex regex = new Regex(@"^\d\d[\.|-]\d\d[\.|-](19|20)\d\d");
                             if (!regex.IsMatch(val))
                             {
@@ -1373,45 +1369,42 @@ public class Generator : System.Web.UI.Page
         }
     }
 
-    public void CheckValidationRules(XmlDocClass _xmlDocWniosek)
+    public void CheckValidationRules(XmlDocClass doc)
     {
         int err_id = 0;
-        rozwinZadania(_xmlDocWniosek);
-
-
-        XmlDocClass newXmlDoc = _xmlDocWniosek;
+        rozwinZadania(doc);
 
 
         // jesli istieje node foo/ListaBledow to usuwamy
         XmlElement xmlErrList = null;
-        if (newXmlDoc.DocumentElement.SelectNodes("ListaBledow").Count > 0)
+        if (doc.DocumentElement.SelectNodes("ListaBledow").Count > 0)
         {
-            xmlErrList = (XmlElement)newXmlDoc.DocumentElement.SelectNodes("ListaBledow")[0];
+            xmlErrList = (XmlElement)doc.DocumentElement.SelectNodes("ListaBledow")[0];
             xmlErrList.RemoveAll();
         }
         else
         {
-            xmlErrList = newXmlDoc.CreateElement("ListaBledow");
-            newXmlDoc.DocumentElement.AppendChild(xmlErrList);
+            xmlErrList = doc.CreateElement("ListaBledow");
+            doc.DocumentElement.AppendChild(xmlErrList);
         }
 
-        MyValidation(newXmlDoc);
+        MyValidation(doc);
 
         XmlDocument xmlWalidacje = (XmlDocument)CALSANIXSession.CurrentEngine.Walidacje.Clone();
 
         XmlNodeList xmlnl = xmlWalidacje.DocumentElement.SelectNodes("wal");
         foreach (XmlNode node in xmlnl)
         {
-            string part1 = node.Attributes["part1"].Value.ToString();
-            string part2 = node.Attributes["part2"].Value.ToString();
-            string parent = node.Attributes["parent"].Value.ToString();
-            string val = node.Attributes["val"].Value.ToString();
-            string id = node.Attributes["id"].Value.ToString();
-            string alertBledu = node.Attributes["alertBledu"].Value.ToString();
-            string alertPoprawnosci = node.Attributes["alertPoprawnosci"].Value.ToString();
-            string inDiv = node.Attributes["inDiv"].Value.ToString();
-            string opisPola = node.Attributes["opisPola"].Value.ToString();
-            string field = node.Attributes["field"].Value.ToString();
+            string part1 = node.Attributes["part1"].Value;
+            string part2 = node.Attributes["part2"].Value;
+            string parent = node.Attributes["parent"].Value;
+            string val = node.Attributes["val"].Value;
+            string id = node.Attributes["id"].Value;
+            string alertBledu = node.Attributes["alertBledu"].Value;
+            string alertPoprawnosci = node.Attributes["alertPoprawnosci"].Value;
+            string inDiv = node.Attributes["inDiv"].Value;
+            string opisPola = node.Attributes["opisPola"].Value;
+            string field = node.Attributes["field"].Value;
 
             string[] sum1 = part1.Split(';');
             string[] sum2 = part2.Split(';');
@@ -1437,7 +1430,7 @@ public class Generator : System.Web.UI.Page
                 }
             }
 
-            XmlNodeList parentNode = _xmlDocWniosek.DocumentElement.SelectNodes(parent + "[not(@break) or @break='0']");
+            XmlNodeList parentNode = doc.DocumentElement.SelectNodes(parent + "[not(@break) or @break='0']");
 
             foreach (XmlNode pN in parentNode)
             {
@@ -1559,7 +1552,7 @@ public class Generator : System.Web.UI.Page
                         }
                         else
                         {
-                            XmlElement err = newXmlDoc.CreateElement("Blad");
+                            XmlElement err = doc.CreateElement("Blad");
                             xmlErrList.AppendChild(err);
                             err.SetAttribute("opisBledu", alertBledu);
                             err.SetAttribute("nazwaObjektu", parent + "/" + part1);
@@ -1572,12 +1565,12 @@ public class Generator : System.Web.UI.Page
                         }
                         break;
                     case "nip":
-                        if (((XmlElement)newXmlDoc.DocumentElement.SelectSingleNode("//Wniosek/Beneficjent/PolskiNip")).GetAttribute("val") == "T")
+                        if (((XmlElement)doc.DocumentElement.SelectSingleNode("//Wniosek/Beneficjent/PolskiNip")).GetAttribute("val") == "T")
                         {
                             /* validate only in case when field P.NIP - "Polski NIP" is true */
                             if (Weryfikacja.NIP(val_to_compare_date.Replace("-", "")) == false)
                             {
-                                XmlElement err = newXmlDoc.CreateElement("Blad");
+                                XmlElement err = doc.CreateElement("Blad");
                                 xmlErrList.AppendChild(err);
                                 err.SetAttribute("opisBledu", alertBledu);
                                 err.SetAttribute("nazwaObjektu", parent + "/" + part1);
@@ -1592,11 +1585,9 @@ public class Generator : System.Web.UI.Page
 
                     case "IloscZnakowCzesc3":
 
-                        bool IloscZnakowCzesc3CheckRes = CALSANIXSession.CurrentEngine.Methods.IloscZnakowCzesc3Check();
-
-                        if (IloscZnakowCzesc3CheckRes == false)
+                        if (CALSANIXSession.CurrentEngine.Methods.IloscZnakowCzesc3Check() == false)
                         {
-                            XmlElement err = newXmlDoc.CreateElement("Blad");
+                            XmlElement err = doc.CreateElement("Blad");
                             xmlErrList.AppendChild(err);
                             err.SetAttribute("opisBledu", alertBledu);
                             err.SetAttribute("nazwaObjektu", parent);
@@ -1638,8 +1629,8 @@ public class Generator : System.Web.UI.Page
                 vel.Append(xeErr.GetAttribute("opisPola") + "<br/>");
             }
             SetValidationErrorList(vel.ToString());
-            ((XmlElement)newXmlDoc.DocumentElement.SelectSingleNode("//Wniosek/Czysty")).SetAttribute("val", "0");
-            newXmlDoc.UpdateCheckSum();
+            ((XmlElement)doc.DocumentElement.SelectSingleNode("//Wniosek/Czysty")).SetAttribute("val", "0");
+            doc.UpdateCheckSum();
         }
         else
         {
@@ -1653,8 +1644,8 @@ public class Generator : System.Web.UI.Page
             }
             hfBlad.Value = string.Empty;
             SetValidationErrorList("OK");
-            ((XmlElement)newXmlDoc.DocumentElement.SelectSingleNode("//Wniosek/Czysty")).SetAttribute("val", "1");
-            hfSumaKontrolna.Value = newXmlDoc.UpdateCheckSum();
+            ((XmlElement)doc.DocumentElement.SelectSingleNode("//Wniosek/Czysty")).SetAttribute("val", "1");
+            hfSumaKontrolna.Value = doc.UpdateCheckSum();
         }
     }
 
@@ -2139,7 +2130,6 @@ public class Generator : System.Web.UI.Page
     {
         try
         {
-            string strFileName = string.Empty, strControlName = string.Empty;
             XmlNode nodeContextHelp = CALSANIXSession.CurrentEngine.PomocKontekstowa.DocumentElement.SelectSingleNode("Element[@id='" + strContext + "']");
             string strRetVal = "not found";
             if (nodeContextHelp != null)
@@ -2186,12 +2176,10 @@ public class Generator : System.Web.UI.Page
 
     #endregion Implementacja ICallbackEventHandler
 
-    public void numPodzadania(XmlDocClass _xmlDoc)
+    public void numPodzadania(XmlDocClass doc)
     {
         // wymagana obsługa na kilku polach "Kategoria", ale przede wszystkim wymagane jest dodanie atrybutu num
         // Kategoria[@csvType]='2'
-        XmlDocClass doc = _xmlDoc;
-
         //katefgoria wydatku
         int iZadanieIndex = 1;
         XmlNodeList xnlZadanieBudzet = doc.DocumentElement.SelectNodes("//Wniosek/SzczegolowyBudzetProjektu/Kategoria[@csvType='2' and position()>2]");
@@ -2247,22 +2235,12 @@ public class Generator : System.Web.UI.Page
             xslt.Transform(htmld, xslArgs, strw);
             strw.Close();
         }
-        {
-            string htmlstr = strRet.ToString();
-            {
-                PDFRenderer r = new PDFRenderer(htmlstr);
-                {
-                    byte[] pdfdata = r.RenderPDF();
-                    {
-                        string fname = CALSANIXApp.GetFileName() + CALSANIXUrlHandler.PdfExt;
-                        {
-                            UsersFile file = new UsersFile(fname, (byte[])pdfdata);
-                            CALSANIXSession.FileRepository.AddFile(file);
-                        }
-                    }
-                }
-            }
-        }
+        string htmlstr = strRet.ToString();
+        PDFRenderer r = new PDFRenderer(htmlstr);
+        byte[] pdfdata = r.RenderPDF();
+        string fname = CALSANIXApp.GetFileName() + CALSANIXUrlHandler.PdfExt;
+        UsersFile file = new UsersFile(fname, pdfdata);
+        CALSANIXSession.FileRepository.AddFile(file);
     }
 
     internal void SetValidationErrorList(string p)

@@ -16,8 +16,7 @@ public class GlobalExceptionHandler
     {
         try
         {
-            string s;
-            s = string.Format("{0} HOST: MSG: {1} \r\n", DateTime.Now.ToShortTimeString(), "try_log");
+            string s = string.Format("{0} HOST: MSG: {1} \r\n", DateTime.Now.ToShortTimeString(), "try_log");
             File.AppendAllText(logfilename, s);
             return true;
         }
@@ -81,17 +80,15 @@ public class GlobalExceptionHandler
 
     private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
     {
-        string msg;
         // Both handlers show the log path with the error so the user knows where to find it.
-        msg = "Logfilename: " + logfilename + Environment.NewLine + "globalcassinihost:: " + e.ExceptionObject.ToString();
+        string msg = "Logfilename: " + logfilename + Environment.NewLine + "globalcassinihost:: " + e.ExceptionObject.ToString();
         MsgBox(msg);
         LogAppend(msg);
     }
 
     static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
     {
-        string msg;
-        msg = "Logfilename: " + logfilename + Environment.NewLine + "globalcassinihost:: " + e.Exception.ToString();
+        string msg = "Logfilename: " + logfilename + Environment.NewLine + "globalcassinihost:: " + e.Exception.ToString();
         MsgBox(msg);
         LogAppend(msg);
     }

@@ -67,10 +67,8 @@ namespace CALSANIX
                     " \"" + tempHTMLFile + "\"";
                 
                 P.Start();
-                // Blocks the request thread until the tool exits; the exit code is read but not
-                // checked.
+                // Blocks the request thread until the tool exits; the exit code is not checked.
                 P.WaitForExit(); // oczekiwanie na wygenerrowanie danych
-                var r = P.ExitCode;
 
                 P.Close();
                 P.Dispose();

@@ -90,7 +90,7 @@ namespace CALSANIX.CALSANIXDebug
                 caller = CallingMethod.Name;
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 caller = "ErrorWhileRetriving";
             }

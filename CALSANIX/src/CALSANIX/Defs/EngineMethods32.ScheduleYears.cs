@@ -11,24 +11,21 @@ namespace CALSANIX.Defs
 
     public partial class EngineMethods32 : EngineMethodsBaseClass
     {
-        protected void wyliczanieLatHarmonogramu(XmlDocClass _xmlDoc)
+        protected void wyliczanieLatHarmonogramu(XmlDocClass xmlDoc)
         {
-            XmlDocClass xmlDoc = _xmlDoc;
             XmlElement okresRealizacji = (XmlElement) xmlDoc.DocumentElement.SelectSingleNode("Wniosek/DaneProjektu/OkresRealizacjiProjektu");
-            DateTime from = new DateTime();
+            DateTime from;
             if (!DateTime.TryParseExact(((XmlElement) okresRealizacji.SelectSingleNode("DataOd")).GetAttribute("val"), new string[] { "yyyy-MM-dd", "dd.MM.yyyy" }, null, DateTimeStyles.None, out from))
             {
                 return;
             }
-            DateTime to = new DateTime();
+            DateTime to;
             if (!DateTime.TryParseExact(((XmlElement) okresRealizacji.SelectSingleNode("DataDo")).GetAttribute("val"), new string[] { "yyyy-MM-dd", "dd.MM.yyyy" }, null, DateTimeStyles.None, out to))
             {
                 return;
             }
-            DateTime? lastDataOd = xmlDoc.LastDataOd;
-            DateTime previousFrom = lastDataOd.HasValue ? lastDataOd.GetValueOrDefault() : from;
-            lastDataOd = xmlDoc.LastDataDo;
-            DateTime previousTo = lastDataOd.HasValue ? lastDataOd.GetValueOrDefault() : to;
+            DateTime previousFrom = xmlDoc.LastDataOd ?? from;
+            DateTime previousTo = xmlDoc.LastDataDo ?? to;
             if (from > to)
             {
                 return;

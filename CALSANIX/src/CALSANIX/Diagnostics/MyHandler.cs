@@ -27,8 +27,7 @@ namespace CALSANIX.Diagnostics
             Context.Response.Write("<HR align=left width= 260></BR>");
             Context.Response.Write(CALSANIX.Engine.WebUtils.NameValueCollectionToString(Context.Request.Headers).Replace("\r\n", "</BR>"));
             // Reports whether the client is still connected when this line runs.
-            string isClientConnected = (Context.Response.IsClientConnected).ToString();
-            Context.Response.Write("</BR>Client connection status : " + isClientConnected);
+            Context.Response.Write("</BR>Client connection status : " + Context.Response.IsClientConnected);
         }
 
         /// <summary>

@@ -16,8 +16,7 @@ namespace CALSANIX.Engine
 
         public string GetClientsFingerprint()
         {
-            var fingerprint = HttpContext.Current.Request.UserHostAddress + CALSANIXApp.InstanceGuid;
-            return fingerprint;
+            return HttpContext.Current.Request.UserHostAddress + CALSANIXApp.InstanceGuid;
         }
 
         public string ComputeSecurityCode(string id)
@@ -28,8 +27,7 @@ namespace CALSANIX.Engine
             {
                 var hash = hmac.ComputeHash(Encoding.UTF8.GetBytes(id + GetClientsFingerprint()));
                 // Keeps the first 16 bytes of the hash as 32 hex characters.
-                var code = BitConverter.ToString(hash, 0, 16).Replace("-", string.Empty);
-                return code;
+                return BitConverter.ToString(hash, 0, 16).Replace("-", string.Empty);
             }
         }
 
@@ -47,8 +45,7 @@ namespace CALSANIX.Engine
         {
             var sessionId = base.CreateSessionID(context);
             var securityCode = ComputeSecurityCode(sessionId);
-            var fullId = sessionId + "_" + securityCode;
-            return fullId;
+            return sessionId + "_" + securityCode;
         }
 
         /// <summary>

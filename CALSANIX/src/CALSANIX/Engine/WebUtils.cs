@@ -10,9 +10,8 @@ namespace CALSANIX.Engine
         /// Writes one key:value line per key, each ending in CRLF; repeated values show
         /// comma-joined.
         /// </summary>
-        public static string NameValueCollectionToString(NameValueCollection Headers) {
+        public static string NameValueCollectionToString(NameValueCollection headers) {
             var sb = new StringBuilder();
-            var headers = Headers;
             foreach (string key in headers.AllKeys)
             {
                 sb.Append(key);
