@@ -7,7 +7,7 @@ using ContextSensitiveHelp.Pages.Xml;
 using NUnit.Framework;
 using Script1 = System.Xml.Xsl.CompiledQuery.Script1;
 
-public class FirstCommitCodeTests
+public class EngineHelpersAndScriptTests
 {
     [Test]
     public void StringCompressorRoundTripsPolishText()
