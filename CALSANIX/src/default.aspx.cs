@@ -266,7 +266,7 @@ public class Generator : System.Web.UI.Page
         CALSANIX.CALSANIXDebug.LogFile.Append("CALSANIX Page_Load");
         ContextHelpInit();
 
-        if (Request["__CALLBACKPARAM"] != null && !Request["__CALLBACKPARAM"].ToString().StartsWith("Help"))
+        if (Request["__CALLBACKPARAM"] != null && !Request["__CALLBACKPARAM"].StartsWith("Help"))
         {
             return;
         }
